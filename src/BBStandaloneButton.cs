@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class BBStandaloneButton : MonoBehaviour
+{
+	// Gets the intended camera and culling mask
+	public Camera raycastCamera;
+	public LayerMask cullingMask;
+	RaycastHit hit = new RaycastHit();
+	
+	
+	//handles Input detection and relaying. For the desktop version
+	public void Update ()
+	{
+		// Only single-finger taps count; a release in the same frame can also fire through the
+		// mouse check below.
+		if (Input.touchCount==1){
+			//Touch cast
+			if(Input.GetTouch(0).phase==TouchPhase.Ended){
+				if(Physics.Raycast(raycastCamera.ScreenPointToRay(Input.GetTouch(0).position), out hit, float.PositiveInfinity, cullingMask.value)){
+					didHit(hit.transform.gameObject);
+				}
+			}
+		}
+		if (Input.GetMouseButtonUp(0)) 
+		{
+			//Mouse cast
+			if( Physics.Raycast (raycastCamera.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, cullingMask.value)) 
+			{
+				didHit(hit.transform.gameObject);
+			}
+		}
+	}
+		
+	/// <summary>
+	/// Every button runs its own raycast, so each one ignores hits meant for other objects.
+	/// </summary>
+	public void didHit(GameObject hitObject){
+		// Do nothing if this is not the object being hit
+		if (hitObject != gameObject) return;
+		// If it is, call behaviors taht respond to "doTouchUp()"
+		gameObject.SendMessage("doTouchUp", SendMessageOptions.DontRequireReceiver);
+	
+	} // end did hit	
+		
+} // end class
