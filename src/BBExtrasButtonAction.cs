@@ -28,4 +28,25 @@ public class BBExtrasButtonAction : MonoBehaviour
 	
 		BBUIPopupPanel.sharedPopupPanel.showPopup();
 	}
+
+	private void loadRules() { loadNonGameBook("rules"); }
+	private void loadLore() { loadNonGameBook("lore"); }
+	private void loadGallery() { loadScene("Gallery"); }
+	private void loadAchieves() { loadScene("Achievements"); }
+
+	// Rules and lore open as non-game books, the way BBLoadNonGameBookAction does it.
+	private void loadNonGameBook(string key)
+	{
+		GameObject loaderObject = new GameObject(key + "Loader");
+		BBLoadNonGameBookAction action = loaderObject.AddComponent<BBLoadNonGameBookAction>();
+		action.bookKey = key;
+		loaderObject.SendMessage("doTouchUp");
+		Destroy(loaderObject);
+	}
+
+	private void loadScene(string sceneName)
+	{
+		BBSceneLoadController loader = FindObjectOfType(typeof(BBSceneLoadController)) as BBSceneLoadController;
+		loader.loadLevelInBackground(sceneName);
+	}
 }

@@ -13,6 +13,7 @@ public class BBTweetAction : MonoBehaviour
 		
 		// Nothing happens after this check even when text is present.
 		if(tweetContent == null || tweetContent.Length < 1) { return; }
+		showNoTwitterPopup(); // no social service here
 	}
 	
 	/// <summary>
