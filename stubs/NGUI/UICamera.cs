@@ -1,0 +1,59 @@
+// Stand-in for the UI toolkit (NGUI): the camera that turns touches into messages to the touched
+// object. The host reports touches with the static calls below, in screen pixels (y from bottom).
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	/// Where the last touch was, in screen pixels with y counted from the bottom.
+	public static Vector2 lastTouchPosition;
+
+	/// The touch goes down on target at position: OnPress(true).
+	public static void Press(GameObject target, Vector2 position)
+	{
+		lastTouchPosition = position;
+		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// The touch moves to position: OnDrag(delta since the last position), when it moved.
+	public static void Move(GameObject target, Vector2 position)
+	{
+		Vector2 delta = position - lastTouchPosition;
+		lastTouchPosition = position;
+		if(delta != Vector2.zero)
+		{
+			target.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	/// The touch lifts at position: OnPress(false), then OnClick().
+	public static void Release(GameObject target, Vector2 position)
+	{
+		Move(target, position);
+		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// A tap at position: press and release without moving.
+	public static void Tap(GameObject target, Vector2 position)
+	{
+		Press(target, position);
+		Release(target, position);
+	}
+
+	/// A tap in the middle of the screen.
+	public static void Tap(GameObject target)
+	{
+		Tap(target, new Vector2(Screen.width / 2, Screen.height / 2));
+	}
+
+	/// A drag from start by delta, moving in equal steps, then lifting at the end.
+	public static void Drag(GameObject target, Vector2 start, Vector2 delta, int steps = 4)
+	{
+		Press(target, start);
+		for(int i = 1; i <= steps; i++)
+		{
+			Move(target, start + delta * ((float)i / steps));
+		}
+		Release(target, start + delta);
+	}
+}

@@ -1,0 +1,17 @@
+// Stand-in for the UI toolkit (NGUI): a sprite from an atlas. With no art here, every sprite has
+// one placeholder pixel size.
+using UnityEngine;
+
+public class UISprite : MonoBehaviour
+{
+	public static readonly Vector2 placeholderPixelSize = new Vector2(100, 40);
+
+	public string spriteName = "";
+	public Color color = Color.white;
+
+	/// Sets the scale to the sprite's size in pixels, as the toolkit does.
+	public void MakePixelPerfect()
+	{
+		transform.localScale = new Vector3(placeholderPixelSize.x, placeholderPixelSize.y, 1);
+	}
+}
