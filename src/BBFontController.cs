@@ -44,17 +44,23 @@ public class BBFontController : MonoBehaviour
 		return sets;
 	}
 	
-	private int fontSetIndex()
+	/// <summary>
+	/// Wraps both ways, e.g. index -1 of 3 sets is set 2.
+	/// </summary>
+	private int wrappedIndex(int index)
 	{
 		int count = fontSets().Length;
-		// Wraps both ways, e.g. index -1 of 3 sets is set 2.
-		return ((PlayerPrefs.GetInt(fontSetIndexPrefsKey, 0) % count) + count) % count;
+		return ((index % count) + count) % count;
+	}
+	
+	private int fontSetIndex()
+	{
+		return wrappedIndex(PlayerPrefs.GetInt(fontSetIndexPrefsKey, 0));
 	}
 	
 	public void incrementFontSetIndex(int step)
 	{
-		PlayerPrefs.SetInt(fontSetIndexPrefsKey, fontSetIndex() + step);
-		PlayerPrefs.SetInt(fontSetIndexPrefsKey, fontSetIndex());
+		PlayerPrefs.SetInt(fontSetIndexPrefsKey, wrappedIndex(fontSetIndex() + step));
 	}
 	
 	public string keyForTextFont()

@@ -124,7 +124,7 @@ public class BBItemLink : BBPopupLink {
 
 	protected override void choose(int index) {
 		if (consumes()) {
-			character().dropItemWithID(itemID, quantity);
+			character().dropItem(new BBInventoryItem(itemID, null, itemID, quantity, 0));
 		}
 		pickupLinkItem("WIN");
 	}

@@ -168,14 +168,12 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			this.url = url;
-			string path = url.StartsWith("file://") ? new Uri(url).LocalPath : url.Contains("://") ? null : url;
+			string path = url.StartsWith("file://") ? new Uri(url).LocalPath : url.Contains("://") ? null : Path.Combine(AppContext.BaseDirectory, url);
 			if (path == null) error = "no network in the engine stand-in: " + url;
 			else if (!File.Exists(path)) error = "file not found: " + path;
 			else bytes = File.ReadAllBytes(path);
 		}
 
-		public AudioClip GetAudioClip(bool threeD) => GetAudioClip(threeD, false);
-		public AudioClip GetAudioClip(bool threeD, bool stream) => GetAudioClip(threeD, stream, AudioType.UNKNOWN);
 		/// A placeholder clip named after the URL, or null when the request failed.
 		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) =>
 			error != null ? null : new AudioClip { name = Path.GetFileNameWithoutExtension(url) };

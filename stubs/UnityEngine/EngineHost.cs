@@ -16,12 +16,12 @@ namespace UnityEngine
 		/// Exceptions thrown by game scripts so far (logged ones included).
 		public static readonly List<Exception> exceptions = new List<Exception>();
 
-		internal class Pending { public MonoBehaviour owner; public string method; public float due, repeat; }
+		internal class Pending { public MonoBehaviour owner; public string method; public float due; }
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Pending> invokes = new List<Pending>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<(Object obj, float due)> destroys = new List<(Object, float)>();
-		internal static int prefabDepth;
+		internal static int prefabDepth, buildDepth;
 		static bool inFrame;
 		static object pendingLevel;
 
@@ -37,6 +37,17 @@ namespace UnityEngine
 				return g;
 			}
 			finally { prefabDepth--; }
+		}
+
+		/// Runs build with Awake and OnEnable held back until it returns, as a scene load does: the
+		/// builder can add components and then set their fields before they wake.
+		public static void Build(Action build)
+		{
+			buildDepth++;
+			try { build(); }
+			finally { buildDepth--; }
+			if (buildDepth == 0)
+				foreach (GameObject g in LiveObjects().Where(g => g.transform.parent == null)) Lifecycle.Refresh(g);
 		}
 
 		/// Runs one frame: Start, Update, Invoke, coroutines, LateUpdate, then destroys and a level load.
@@ -55,8 +66,8 @@ namespace UnityEngine
 				Each(behaviours, "Update");
 				foreach (Pending p in invokes.Where(p => p.due <= Time.time + 0.0001f).OrderBy(p => p.due).ToList())
 				{
-					if (p.repeat >= 0) p.due += Math.Max(p.repeat, frameTime); else invokes.Remove(p);
-					if (p.owner == null) { invokes.Remove(p); continue; }
+					invokes.Remove(p);
+					if (p.owner == null) continue;
 					if (!Messages.Call(p.owner, p.method, null, false)) Debug.LogError("Trying to Invoke method: " + p.owner.GetType().Name + "." + p.method + " couldn't be called.");
 				}
 				foreach (Coroutine c in coroutines.ToList())
@@ -95,7 +106,10 @@ namespace UnityEngine
 		/// Destroys every object and forgets scenes' live state, time, invokes and coroutines (for tests).
 		public static void Reset()
 		{
-			foreach (GameObject g in objects.ToList()) DestroyNow(g);
+			bool rethrow = throwExceptions;
+			throwExceptions = false;
+			try { foreach (GameObject g in objects.ToList()) DestroyNow(g); }
+			finally { throwExceptions = rethrow; }
 			objects.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear();
 			pendingLevel = null;
 			exceptions.Clear();
@@ -121,9 +135,10 @@ namespace UnityEngine
 
 		internal static void Report(Exception e)
 		{
-			exceptions.Add(e);
+			bool seen = exceptions.Contains(e);
+			if (!seen) exceptions.Add(e);
 			if (throwExceptions) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
-			Console.Error.WriteLine("Exception: " + e);
+			if (!seen) Console.Error.WriteLine("Exception: " + e);
 		}
 
 		internal static void ScheduleDestroy(Object obj, float delay)
@@ -212,7 +227,7 @@ namespace UnityEngine
 			loadedLevel = scene.index;
 			loadedLevelName = scene.name;
 			Time.levelLoadTime = Time.time;
-			scene.build();
+			EngineHost.Build(scene.build);
 			EngineHost.SendToAll("OnLevelWasLoaded", scene.index);
 		}
 

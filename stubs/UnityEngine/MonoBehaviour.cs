@@ -11,8 +11,7 @@ namespace UnityEngine
 	{
 		public static void print(object message) => Debug.Log(message);
 
-		public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.Pending { owner = this, method = methodName, due = Time.time + time, repeat = -1 });
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.invokes.Add(new EngineHost.Pending { owner = this, method = methodName, due = Time.time + time, repeat = repeatRate });
+		public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.Pending { owner = this, method = methodName, due = Time.time + time });
 		public void CancelInvoke() => EngineHost.invokes.RemoveAll(p => p.owner == (object)this);
 		public void CancelInvoke(string methodName) => EngineHost.invokes.RemoveAll(p => p.owner == (object)this && p.method == methodName);
 		public bool IsInvoking() => EngineHost.invokes.Any(p => p.owner == (object)this);
@@ -57,8 +56,6 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	/// A running coroutine: a stack of iterators (a yielded IEnumerator runs nested) and what it waits for.
 	public sealed class Coroutine : YieldInstruction
@@ -173,6 +170,7 @@ namespace UnityEngine
 	{
 		internal static void Refresh(GameObject g, Component only = null)
 		{
+			if (EngineHost.buildDepth > 0 || g.destroyed) return;
 			bool active = g.activeInHierarchy && !g.asset;
 			foreach (Component c in (only != null ? new List<Component> { only } : g.components.ToList()))
 			{
@@ -256,30 +254,42 @@ namespace UnityEngine
 			return copy;
 		}
 
-		/// Engine components copy all their state; game scripts copy public and [SerializeField] fields.
+		/// Stand-in (engine and toolkit) classes copy all their fields but [NonSerialized] ones; game scripts copy
+		/// public and [SerializeField] fields of serializable types (not Hashtable, ArrayList, delegates...).
 		static void CopyFields(object from, object to, Type type, Func<object, object> remap)
 		{
-			bool engine = type.Assembly == typeof(Object).Assembly;
+			foreach (FieldInfo f in CopiedFields(type)) f.SetValue(to, CopyValue(f.GetValue(from), remap));
+		}
+
+		static readonly Dictionary<Type, List<FieldInfo>> fieldCache = new Dictionary<Type, List<FieldInfo>>();
+		static List<FieldInfo> CopiedFields(Type type)
+		{
+			if (fieldCache.TryGetValue(type, out List<FieldInfo> fields)) return fields;
+			fields = new List<FieldInfo>();
 			for (Type t = type; t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 			{
+				bool engine = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-					if (t == typeof(Behaviour)) { if (f.Name == "enabledFlag") f.SetValue(to, f.GetValue(from)); continue; }
+					if (t == typeof(Behaviour) && f.Name != "enabledFlag") continue;
 					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (!Serializable(f.FieldType, engine)) continue;
-					f.SetValue(to, CopyValue(f.GetValue(from), remap));
+					if (Serializable(f.FieldType, engine)) fields.Add(f);
 				}
 			}
+			fieldCache[type] = fields;
+			return fields;
 		}
 
 		static bool Serializable(Type type, bool engine)
 		{
-			if (engine || type.IsPrimitive || type.IsEnum || type.IsValueType || type == typeof(string)) return true;
+			if (type.IsPrimitive || type.IsEnum || type.IsValueType || type == typeof(string)) return true;
 			if (typeof(Object).IsAssignableFrom(type)) return true;
-			if (type.IsArray) return Serializable(type.GetElementType(), false);
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(type.GetGenericArguments()[0], false);
-			if (typeof(Delegate).IsAssignableFrom(type) || typeof(ICollection).IsAssignableFrom(type) || type.IsInterface || type.IsAbstract) return false;
+			if (type.IsArray) return engine || Serializable(type.GetElementType(), false);
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return engine || Serializable(type.GetGenericArguments()[0], false);
+			if (typeof(ICollection).IsAssignableFrom(type)) return false;
+			if (engine) return true;
+			if (typeof(Delegate).IsAssignableFrom(type) || type.IsInterface || type.IsAbstract) return false;
 			return type.IsDefined(typeof(SerializableAttribute), false);
 		}
 

@@ -30,13 +30,6 @@ namespace UnityEngine
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static Object Instantiate(Object original) => Cloner.Clone(original);
-		public static Object Instantiate(Object original, Vector3 position, object rotation)
-		{
-			Object copy = Cloner.Clone(original);
-			Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-			if (t != null) t.position = position;
-			return copy;
-		}
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
 
 		public static void Destroy(Object obj) => EngineHost.ScheduleDestroy(obj, 0);
@@ -108,6 +101,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
 			components.Add(c);
+			if (c is TextMesh && GetComponent<Renderer>() == null) AddComponent<Renderer>();
 			Lifecycle.Refresh(this, c);
 			return c;
 		}
