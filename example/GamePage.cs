@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The "GamePage" scene: the layout with its pools, prefabs and page camera, the page buttons,
-/// the inventory screens and the battles, each found by its tag (Scenes.combatTags).
+/// the inventory screens and the battles, each found by its tag: combatController, battleOfWits,
+/// battleOfWitsAndCharisma, oneRandomNumber, twoRandomNumbers, shroomer, witsGame, squareTest.
 /// </summary>
 public static partial class Scenes
 {
@@ -56,28 +57,22 @@ public static partial class Scenes
 		GameObject navigation = Add<BBSwipeNavigation>(Obj("SwipeNavigation", root)).gameObject;
 		GameObject area = At(Obj("GestureArea", root), new Vector3(0, UIY, 50));
 		Add<BoxCollider>(area).size = new Vector3(Screen.width, Screen.height, 1);
-		string[] swipes = { "swipeLeft", "swipeRight", "swipeUp", "swipeDown" };
+		string[] messages = { "swipeLeft", "swipeRight", "swipeUp", "swipeDown", "tapLeft", "tapCenter", "tapRight" };
 		SwipeDirection[] directions = { SwipeDirection.SwipeLeft, SwipeDirection.SwipeRight, SwipeDirection.SwipeUp, SwipeDirection.SwipeDown };
-		for (int i = 0; i < swipes.Length; i++)
+		for (int i = 0; i < messages.Length; i++)
 		{
-			BBSwipeRecognizer swipe = Add<BBSwipeRecognizer>(area);
-			swipe.detectionDirection = directions[i];
-			swipe.target = navigation;
-			swipe.message = swipes[i];
-		}
-		string[] taps = { "tapLeft", "tapCenter", "tapRight" };
-		for (int i = 0; i < taps.Length; i++)
-		{
-			BBTapRecognizer tap = Add<BBTapRecognizer>(area);
-			tap.normalizedMinimum = new Vector2(i / 3f, 0);
-			tap.normalizedMaximum = new Vector2((i + 1) / 3f, 1);
-			tap.target = navigation;
-			tap.message = taps[i];
+			BBGestureRecognizer gesture = i < 4 ? (BBGestureRecognizer)Add<BBSwipeRecognizer>(area) : Add<BBTapRecognizer>(area);
+			gesture.target = navigation;
+			gesture.message = messages[i];
+			if (gesture is BBSwipeRecognizer swipe) swipe.detectionDirection = directions[i];
+			if (gesture is BBTapRecognizer tap) { tap.normalizedMinimum = new Vector2((i - 4) / 3f, 0); tap.normalizedMaximum = new Vector2((i - 3) / 3f, 1); }
 		}
 
 		// Page buttons and labels.
 		master.goBackButton = Add<BBGoBackButton>(Button("GoBackButton", root, "Go back"));
-		Add<BBAddBookmarkAction>(Button("BookmarkButton", root, "Bookmark"));
+		GameObject bookmark = Button("BookmarkButton", root, "Bookmark");
+		Add<BBAddBookmarkAction>(bookmark);
+		Add<BBNonGamebookDetector>(bookmark);
 		Add<BBSaveGameAction>(Button("SaveButton", root, "Save"));
 		Add<BBRestartBookAction>(Button("RestartButton", root, "Restart"));
 		GameObject tweet = Button("TweetButton", root, "Tweet");
@@ -85,7 +80,10 @@ public static partial class Scenes
 		Add<BBTwitterButtonToggler>(tweet).movementDistance = new Vector3(0, 60, 0);
 		Add<BBSimpleSceneLoadAction>(Button("MenuButton", root, "Menu")).sceneToLoad = "mainMenu";
 		Add<BBHidePageButtonsAction>(Button("HideButtonsButton", root, "Hide buttons"));
-		Notify(Button("InventoryButton", root, "Inventory"), "BBShowInventory");
+		GameObject inventory = Button("InventoryButton", root, "Inventory");
+		Notify(inventory, "BBShowInventory");
+		Add<BBNonGamebookDetector>(inventory);
+		Settings(root);
 		BBInventoryCreator creator = Add<BBInventoryCreator>(Obj("InventoryCreator", root));
 		creator.portraitPrefab = Inventory("InventoryPortrait", false);
 		creator.landscapePrefab = Inventory("InventoryLandscape", true);
@@ -121,10 +119,10 @@ public static partial class Scenes
 		stats.listLabel = Label("SheetStats", columns);
 		slider.controllerDelegate = columns;
 		sheet.transform.localScale = new Vector3(0.001f, 0.001f, 0.001f);
-		Delegate<BBDelegateAction>(Button("SheetButton", root, "Character"), sheet, "showCombatSheet");
-		Delegate<BBDelegateAction>(Button("SheetCloseButton", root, "Close sheet"), sheet, "hideCombatSheet");
+		Delegate(Button("SheetButton", root, "Character"), sheet, "showCombatSheet");
+		Delegate(Button("SheetCloseButton", root, "Close sheet"), sheet, "hideCombatSheet");
 
-		BigImage(root);
+		BigImage(pageCamera.gameObject, pageCamera);
 		Battles(root);
 	}
 
@@ -149,9 +147,7 @@ public static partial class Scenes
 
 	static T Quantity<T>(string name, GameObject parent, string itemID) where T : BBInventoryItemQuantity
 	{
-		GameObject g = Obj(name, parent);
-		Add<UILabel>(g);
-		T quantity = Add<T>(g);
+		T quantity = Add<T>(Add<UILabel>(Obj(name, parent)).gameObject);
 		quantity.itemID = itemID;
 		return quantity;
 	}
@@ -195,9 +191,7 @@ public static partial class Scenes
 			Quantity<BBInventoryHoHFear>("Fear", inv, "Fear");
 			Quantity<BBInventoryItemDamage>("BestWeapon", inv, null);
 			Quantity<BBInventoryItemDamageDice>("WeaponDice", inv, null);
-			GameObject fighting = Obj("Fighting", inv);
-			Add<UILabel>(fighting);
-			Add<BBCloneFightingQuantity>(fighting).itemID = "fighting";
+			Add<BBCloneFightingQuantity>(Add<UILabel>(Obj("Fighting", inv)).gameObject).itemID = "fighting";
 			BBInventoryCategory items = Add<BBInventoryCategory>(Obj("Items", inv));
 			items.categories = new[] { "item" };
 			items.showsWhenEmpty = true;
@@ -225,23 +219,45 @@ public static partial class Scenes
 				use.strikethrough = Sprite("Strikethrough", g, "strikethrough");
 			}));
 			Add<BBHealMeButtonAction>(Button("HealButton", inv, "Heal", -30, Cell((rows - 3) * columns, -30)));
-			Delegate<BBDelegateAction>(Button("CloseInventoryButton", inv, "Close", -30, Cell((rows - 3) * columns + 1, -30)), inv, "hideCombatSheet");
+			Delegate(Button("CloseInventoryButton", inv, "Close", -30, Cell((rows - 3) * columns + 1, -30)), inv, "hideCombatSheet");
 		});
 	}
 
 	// ---------------------------------------------------------------- battles and mini-games
 
-	/// A battle object (tagged, always active) and its panel, which BBPopupPanelAction shows.
-	static GameObject Battle(GameObject root, string name, string tag, out GameObject panel, out BBPopupPanelAction popupper)
+	/// A battle object (tagged, always active, found by its tag) holding the battle component,
+	/// and its panel, which BBPopupPanelAction shows; the panel's done button sends closeDown.
+	static T Battle<T>(GameObject root, string tag, out GameObject panel) where T : MonoBehaviour
 	{
-		GameObject battle = Obj(name, root);
+		GameObject battle = Obj(typeof(T).Name.Replace("BBClone", ""), root);
 		battle.tag = tag;
-		panel = At(Obj(name + "Panel", battle), new Vector3(0, UIY, -20));
-		popupper = Add<BBPopupPanelAction>(battle);
+		panel = At(Obj(battle.name + "Panel", battle), new Vector3(0, UIY, -20));
+		BBPopupPanelAction popupper = Add<BBPopupPanelAction>(battle);
 		popupper.panel = panel;
 		panel.SetActive(false);
 		nextCell = 6 * columns;
-		return battle;
+		T component = Add<T>(battle);
+		typeof(T).GetField("popupper").SetValue(component, popupper);
+		GameObject done = Delegate(Button("DoneButton", panel, null, -20), battle, "closeDown");
+		typeof(T).GetField(typeof(T).GetField("winLoseButton") != null ? "winLoseButton" : "winloseButton").SetValue(component, done);
+		UILabel doneLabel = Label("DoneLabel", done, "Done");
+		typeof(T).GetField("winLoseLabel")?.SetValue(component, doneLabel);
+		return component;
+	}
+
+	/// Gives each named field (UILabel, BBFloatyNumber, BBCloneNumberAnimator or spinner) a new
+	/// object of that name (capitalised) under the panel; spinners report to the battle object.
+	static void Parts(MonoBehaviour battle, GameObject panel, params string[] fields)
+	{
+		foreach (string field in fields)
+		{
+			System.Reflection.FieldInfo f = battle.GetType().GetField(field);
+			string name = char.ToUpper(field[0]) + field.Substring(1);
+			if (f.FieldType == typeof(UILabel)) f.SetValue(battle, Label(name, panel));
+			else if (f.FieldType == typeof(BBFloatyNumber)) f.SetValue(battle, Floaty(name, panel));
+			else if (f.FieldType == typeof(BBCloneNumberAnimator)) f.SetValue(battle, Counter(name, panel));
+			else f.SetValue(battle, Spinner(name, panel, battle.gameObject));
+		}
 	}
 
 	static BBCloneRandomNumberAction Spinner(string name, GameObject panel, GameObject battle, bool charisma = false)
@@ -251,20 +267,11 @@ public static partial class Scenes
 		spinner.battleObject = battle;
 		spinner.charisma = charisma;
 		spinner.indicator = Sprite(name + "Indicator", g, "indicator").gameObject;
-		BBCloneSpinningWheel wheel = Add<BBCloneSpinningWheel>(Obj(name + "Wheel", g));
-		wheel.valueAngles = new float[] { 0, 90, 180, 270 };
-		wheel.spinnySound = Sound("SpinSound", wheel.gameObject, "spin");
-		wheel.clickSound = Sound("ClickSound", wheel.gameObject, "buttonClick");
-		spinner.wheel = wheel;
+		spinner.wheel = Add<BBCloneSpinningWheel>(Obj(name + "Wheel", g));
+		spinner.wheel.valueAngles = new float[] { 0, 90, 180, 270 };
+		spinner.wheel.spinnySound = Sound("SpinSound", spinner.wheel.gameObject, "spin");
+		spinner.wheel.clickSound = Sound("ClickSound", spinner.wheel.gameObject, "buttonClick");
 		return spinner;
-	}
-
-	static GameObject Done(GameObject panel, GameObject battle, out UILabel label)
-	{
-		GameObject done = Button("DoneButton", panel, null, -20);
-		Delegate<BBDelegateAction>(done, battle, "closeDown");
-		label = Label("DoneLabel", done, "Done");
-		return done;
 	}
 
 	static BBFloatyNumber Floaty(string name, GameObject parent)
@@ -278,10 +285,9 @@ public static partial class Scenes
 
 	static BBCloneNumberAnimator Counter(string name, GameObject parent)
 	{
-		GameObject g = Obj(name, parent);
-		BBCloneNumberAnimator counter = Add<BBCloneNumberAnimator>(g);
-		counter.label = Add<UILabel>(g);
-		counter.spatter = Sprite(name + "Spatter", g, "spatter");
+		BBCloneNumberAnimator counter = Add<BBCloneNumberAnimator>(Obj(name, parent));
+		counter.label = Add<UILabel>(counter.gameObject);
+		counter.spatter = Sprite(name + "Spatter", counter.gameObject, "spatter");
 		counter.spatter.gameObject.SetActive(false);
 		return counter;
 	}
@@ -289,99 +295,31 @@ public static partial class Scenes
 	static void Battles(GameObject root)
 	{
 		GameObject panel;
-		BBPopupPanelAction popupper;
-		UILabel doneLabel;
+		BBCloneBattle fight = Battle<BBCloneBattle>(root, "combatController", out panel);
+		Parts(fight, panel, "playerRandom", "enemyRandom", "playerHitFloater", "enemyHitFloater", "playerSkillLabel", "playerHealthLabel",
+			"enemyNameLabel", "enemySkillLabel", "enemyHealthLabel", "playerAttackLabel", "enemyAttackLabel", "playerNote", "enemyNote");
+		Notify(fight.changeWeaponButton = Button("ChangeWeaponButton", panel, "Change weapon", -20), "BBShowInventory");
+		fight.grenadeButton = Delegate(Button("GrenadeButton", panel, "Grenade", -20), fight.gameObject, "useGrenade");
+		fight.caterpillerJesusButton = Delegate(Button("AvoidDamageButton", panel, "Avoid damage", -20), fight.gameObject, "avoidDamage");
 
-		GameObject battle = Battle(root, "CombatController", "combatController", out panel, out popupper);
-		BBCloneBattle fight = Add<BBCloneBattle>(battle);
-		fight.popupper = popupper;
-		fight.playerRandom = Spinner("PlayerSpinner", panel, battle);
-		fight.enemyRandom = Spinner("EnemySpinner", panel, battle);
-		fight.playerHitFloater = Floaty("PlayerHit", panel);
-		fight.enemyHitFloater = Floaty("EnemyHit", panel);
-		fight.playerSkillLabel = Label("PlayerSkill", panel);
-		fight.playerHealthLabel = Counter("PlayerHealth", panel);
-		fight.enemyNameLabel = Label("EnemyName", panel);
-		fight.enemySkillLabel = Label("EnemySkill", panel);
-		fight.enemyHealthLabel = Counter("EnemyHealth", panel);
-		fight.playerAttackLabel = Label("PlayerAttack", panel);
-		fight.enemyAttackLabel = Label("EnemyAttack", panel);
-		fight.playerNote = Label("PlayerNote", panel);
-		fight.enemyNote = Label("EnemyNote", panel);
-		fight.winLoseButton = Done(panel, battle, out fight.winLoseLabel);
-		fight.changeWeaponButton = Button("ChangeWeaponButton", panel, "Change weapon", -20);
-		Notify(fight.changeWeaponButton, "BBShowInventory");
-		fight.grenadeButton = Button("GrenadeButton", panel, "Grenade", -20);
-		Delegate<BBDelegateAction>(fight.grenadeButton, battle, "useGrenade");
-		fight.caterpillerJesusButton = Button("AvoidDamageButton", panel, "Avoid damage", -20);
-		Delegate<BBDelegateAction>(fight.caterpillerJesusButton, battle, "avoidDamage");
+		BBCloneBattleOfWits wits = Battle<BBCloneBattleOfWits>(root, "battleOfWits", out panel);
+		Parts(wits, panel, "random1", "random2", "random3", "note1", "note2", "note3", "enemyNameLabel", "enemySkillLabel", "playerSkillLabel", "outcomeLabel");
 
-		battle = Battle(root, "BattleOfWits", "battleOfWits", out panel, out popupper);
-		BBCloneBattleOfWits wits = Add<BBCloneBattleOfWits>(battle);
-		wits.popupper = popupper;
-		wits.random1 = Spinner("WitsSpinner1", panel, battle);
-		wits.random2 = Spinner("WitsSpinner2", panel, battle);
-		wits.random3 = Spinner("WitsSpinner3", panel, battle);
-		wits.note1 = Label("WitsNote1", panel); wits.note2 = Label("WitsNote2", panel); wits.note3 = Label("WitsNote3", panel);
-		wits.enemyNameLabel = Label("EnemyName", panel);
-		wits.enemySkillLabel = Label("EnemySkill", panel);
-		wits.playerSkillLabel = Label("PlayerSkill", panel);
-		wits.outcomeLabel = Label("Outcome", panel);
-		wits.winLoseButton = Done(panel, battle, out wits.winLoseLabel);
+		BBCloneBattleOfWitsAndCharisma both = Battle<BBCloneBattleOfWitsAndCharisma>(root, "battleOfWitsAndCharisma", out panel);
+		// This battle has no hold on its spinners: they are set ready to spin in the scene.
+		for (int i = 1; i <= 3; i++) Spinner("WitsSpinner" + i, panel, both.gameObject).canSpin = true;
+		for (int i = 1; i <= 3; i++) Spinner("CharismaSpinner" + i, panel, both.gameObject, true).canSpin = true;
+		Parts(both, panel, "enemyNameLabel", "enemySkillLabel", "playerSkillLabel", "outcomeLabel", "outcomeNote", "charismaEnemyNameLabel",
+			"charismaEnemySkillLabel", "charismaPlayerSkillLabel", "charismaOutcomeLabel", "charismaOutcomeNote");
 
-		battle = Battle(root, "BattleOfWitsAndCharisma", "battleOfWitsAndCharisma", out panel, out popupper);
-		BBCloneBattleOfWitsAndCharisma both = Add<BBCloneBattleOfWitsAndCharisma>(battle);
-		both.popupper = popupper;
-		for (int i = 1; i <= 3; i++) Spinner("WitsSpinner" + i, panel, battle);
-		for (int i = 1; i <= 3; i++) Spinner("CharismaSpinner" + i, panel, battle, true);
-		both.enemyNameLabel = Label("EnemyName", panel);
-		both.enemySkillLabel = Label("EnemyWits", panel);
-		both.playerSkillLabel = Label("PlayerWits", panel);
-		both.outcomeLabel = Label("WitsOutcome", panel);
-		both.outcomeNote = Label("WitsNote", panel);
-		both.charismaEnemyNameLabel = Label("CharismaEnemyName", panel);
-		both.charismaEnemySkillLabel = Label("EnemyCharisma", panel);
-		both.charismaPlayerSkillLabel = Label("PlayerCharisma", panel);
-		both.charismaOutcomeLabel = Label("CharismaOutcome", panel);
-		both.charismaOutcomeNote = Label("CharismaNote", panel);
-		both.winLoseButton = Done(panel, battle, out both.winLoseLabel);
+		Parts(Battle<BBCloneOneRandomNumber>(root, "oneRandomNumber", out panel), panel, "randomSpinner");
+		Parts(Battle<BBCloneTwoRandomNumbers>(root, "twoRandomNumbers", out panel), panel, "randomSpinner1", "randomSpinner2");
+		Parts(Battle<BBCloneShroomer>(root, "shroomer", out panel), panel, "randomSpinnerWits", "randomSpinnerFighting", "randomSpinnerCharisma",
+			"bonusWits", "bonusFighting", "bonusCharisma");
+		Parts(Battle<BBCloneWitsGame>(root, "witsGame", out panel), panel, "randomSpinner", "playAgainLabel", "witsValue", "witsHit");
 
-		battle = Battle(root, "OneRandomNumber", "oneRandomNumber", out panel, out popupper);
-		BBCloneOneRandomNumber one = Add<BBCloneOneRandomNumber>(battle);
-		one.popupper = popupper;
-		one.randomSpinner = Spinner("RandomSpinner", panel, battle);
-		one.winloseButton = Done(panel, battle, out doneLabel);
-
-		battle = Battle(root, "TwoRandomNumbers", "twoRandomNumbers", out panel, out popupper);
-		BBCloneTwoRandomNumbers two = Add<BBCloneTwoRandomNumbers>(battle);
-		two.popupper = popupper;
-		two.randomSpinner1 = Spinner("RandomSpinnerA", panel, battle);
-		two.randomSpinner2 = Spinner("RandomSpinnerB", panel, battle);
-		two.winloseButton = Done(panel, battle, out doneLabel);
-
-		battle = Battle(root, "Shroomer", "shroomer", out panel, out popupper);
-		BBCloneShroomer shroomer = Add<BBCloneShroomer>(battle);
-		shroomer.popupper = popupper;
-		shroomer.randomSpinnerWits = Spinner("WitsShroom", panel, battle);
-		shroomer.randomSpinnerFighting = Spinner("FightingShroom", panel, battle);
-		shroomer.randomSpinnerCharisma = Spinner("CharismaShroom", panel, battle);
-		shroomer.bonusWits = Label("WitsBonus", panel);
-		shroomer.bonusFighting = Label("FightingBonus", panel);
-		shroomer.bonusCharisma = Label("CharismaBonus", panel);
-		shroomer.winloseButton = Done(panel, battle, out doneLabel);
-
-		battle = Battle(root, "WitsGame", "witsGame", out panel, out popupper);
-		BBCloneWitsGame witsGame = Add<BBCloneWitsGame>(battle);
-		witsGame.popupper = popupper;
-		witsGame.randomSpinner = Spinner("WitsGameSpinner", panel, battle);
-		witsGame.playAgainLabel = Label("WitsGameNote", panel);
-		witsGame.witsValue = Label("WitsValue", panel);
-		witsGame.witsHit = Floaty("WitsHit", panel);
-		witsGame.winloseButton = Done(panel, battle, out doneLabel);
-
-		battle = Battle(root, "SquareTest", "squareTest", out panel, out popupper);
-		BBCloneSquareTest squares = Add<BBCloneSquareTest>(battle);
-		squares.popupper = popupper;
+		BBCloneSquareTest squares = Battle<BBCloneSquareTest>(root, "squareTest", out panel);
+		Parts(squares, panel, "timeRemainingLabel", "instructionLabel");
 		squares.squareParent = Obj("Squares", panel);
 		for (int i = 1; i <= 4; i++)
 		{
@@ -391,9 +329,10 @@ public static partial class Scenes
 			cloneSquare.renderingCam = uiCamera;
 			if (i == 2) squares.winningSquare = cloneSquare;
 		}
-		Delegate<BBDelegateAction>(Button("StartSquareTestButton", panel, "Start", -20), battle, "startTest");
-		squares.timeRemainingLabel = Label("TimeRemaining", panel);
-		squares.instructionLabel = Label("Instruction", panel);
-		squares.winloseButton = Done(panel, battle, out doneLabel);
+		Delegate(Button("StartSquareTestButton", panel, "Start", -20), squares.gameObject, "startTest");
+		// startCombat resets the squares before they would start: this panel starts active, shrunk
+		// to nothing, so the squares have started (and found their sprites) by then.
+		panel.transform.localScale = Vector3.zero;
+		panel.SetActive(true);
 	}
 }

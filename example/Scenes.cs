@@ -13,8 +13,6 @@ public static partial class Scenes
 	public const float UIY = 10000;
 	public const float cellHeight = 44;
 	public static readonly string[] names = { "Startup", "mainMenu", "GamePage", "BookCover", "Gallery", "Achievements" };
-	public static readonly string[] combatTags = { "combatController", "battleOfWits", "battleOfWitsAndCharisma",
-		"oneRandomNumber", "twoRandomNumbers", "shroomer", "witsGame", "squareTest" };
 
 	static int nextCell;
 	static Camera uiCamera;
@@ -45,34 +43,12 @@ public static partial class Scenes
 		return g;
 	}
 
-	static GameObject At(GameObject g, Vector3 world)
-	{
-		g.transform.position = world;
-		return g;
-	}
-
+	static GameObject At(GameObject g, Vector3 world) { g.transform.position = world; return g; }
 	static T Add<T>(GameObject g) where T : Component => g.AddComponent<T>();
-
-	static UILabel Label(string name, GameObject parent, string text = "")
-	{
-		UILabel label = Add<UILabel>(Obj(name, parent));
-		label.text = text;
-		return label;
-	}
-
-	static UISprite Sprite(string name, GameObject parent, string spriteName = "")
-	{
-		UISprite sprite = Add<UISprite>(Obj(name, parent));
-		sprite.spriteName = spriteName;
-		return sprite;
-	}
-
-	static AudioSource Sound(string name, GameObject parent, string clip)
-	{
-		AudioSource source = Add<AudioSource>(Obj(name, parent));
-		source.clip = clip == null ? null : Resources.Load("Media/soundFX/" + clip) as AudioClip;
-		return source;
-	}
+	static UILabel Label(string name, GameObject parent, string text = "") { UILabel l = Add<UILabel>(Obj(name, parent)); l.text = text; return l; }
+	static UISprite Sprite(string name, GameObject parent, string sprite = "") { UISprite s = Add<UISprite>(Obj(name, parent)); s.spriteName = sprite; return s; }
+	static AudioClip Load(string clip) => Resources.Load("Media/soundFX/" + clip) as AudioClip;
+	static AudioSource Sound(string name, GameObject parent, string clip) { AudioSource a = Add<AudioSource>(Obj(name, parent)); a.clip = clip == null ? null : Load(clip); return a; }
 
 	/// A button: a collider in the next free cell (or at a given point) with BBStandaloneButton,
 	/// which relays the mouse release as doTouchUp; a caption label when given.
@@ -80,9 +56,7 @@ public static partial class Scenes
 	{
 		GameObject g = At(Obj(name, parent), world ?? Cell(nextCell++, z));
 		Add<BoxCollider>(g).size = new Vector3(cellWidth - 8, cellHeight - 6, 1);
-		BBStandaloneButton standalone = Add<BBStandaloneButton>(g);
-		standalone.raycastCamera = uiCamera;
-		standalone.cullingMask = -1;
+		Standalone(g, uiCamera);
 		if (caption != null) Label(name + "Label", g, caption);
 		return g;
 	}
@@ -108,49 +82,39 @@ public static partial class Scenes
 		return configText;
 	}
 
-	static T Delegate<T>(GameObject button, GameObject target, string action) where T : Component
+	/// A method-by-name button: BBDelegateAction sends action to target on touch up.
+	static GameObject Delegate(GameObject button, GameObject target, string action)
 	{
 		BBDelegateAction delegateAction = Add<BBDelegateAction>(button);
 		delegateAction.delegateObject = target;
 		delegateAction.delegateAction = action;
-		return button.GetComponent<T>();
+		return button;
 	}
 
 	static void Notify(GameObject button, string notification) => Add<BBNotificationAction>(button).notification = notification;
 
-	/// The root of a scene's interface, and the camera its buttons cast rays from.
+	/// The root of a scene's interface; its buttons cast rays from the kept "UICamera".
 	static GameObject Begin(string rootName)
 	{
 		nextCell = 0;
-		GameObject camera = GameObject.Find("UICamera");
-		if (camera == null) camera = MakeUICamera(null);
-		uiCamera = camera.GetComponent<Camera>();
+		uiCamera = (GameObject.Find("UICamera") ?? MakeUICamera(null)).GetComponent<Camera>();
 		return At(Obj(rootName, null), new Vector3(0, UIY, 0));
 	}
 
 	static GameObject MakeUICamera(GameObject parent)
 	{
 		GameObject g = At(Obj("UICamera", parent), new Vector3(0, UIY, -100));
-		Camera camera = Add<Camera>(g);
-		camera.orthographicSize = Screen.height / 2f;
+		Add<Camera>(g).orthographicSize = Screen.height / 2f;
 		Add<UICamera>(g);
 		return g;
 	}
 
-	static GameObject Back(GameObject root, int scene = 1)
-	{
-		GameObject back = Button("BackButton", root, "Back");
-		Add<BBSimpleSceneLoadAction>(back).sceneToLoadNumber = scene;
-		return back;
-	}
+	static void Back(GameObject root) => Add<BBSimpleSceneLoadAction>(Button("BackButton", root, "Back")).sceneToLoadNumber = 1;
 
 	/// Starts the game: scene 0 hands over to the main menu through the scene loader.
 	public class FirstSceneLoader : MonoBehaviour
 	{
-		void Start()
-		{
-			(FindObjectOfType(typeof(BBSceneLoadController)) as BBSceneLoadController).loadLevelInBackground("mainMenu");
-		}
+		void Start() => (FindObjectOfType(typeof(BBSceneLoadController)) as BBSceneLoadController).loadLevelInBackground("mainMenu");
 	}
 
 	// ---------------------------------------------------------------- scene 0: kept objects
@@ -215,8 +179,6 @@ public static partial class Scenes
 		Add<FirstSceneLoader>(Obj("Startup", null));
 	}
 
-	static AudioClip Load(string clip) => Resources.Load("Media/soundFX/" + clip) as AudioClip;
-
 	// ---------------------------------------------------------------- scene 1: main menu
 
 	public static void BuildMainMenu()
@@ -236,7 +198,7 @@ public static partial class Scenes
 		Add<BBTestAction>(credits);
 		GameObject extras = ConfigButton("ExtrasButton", root, "main menu extras");
 		Add<BBExtrasButtonAction>(extras);
-		Delegate<BBDelegateAction>(extras, extras, "didPressButton");
+		Delegate(extras, extras, "didPressButton");
 		// 4. Language
 		Add<BBChangeLanguageAction>(Button("FrenchButton", root, "Français")).language = BBLanguage.FRENCH;
 		Add<BBChangeLanguageAction>(Button("EnglishButton", root, "English")).language = BBLanguage.ENGLISH;
@@ -246,6 +208,32 @@ public static partial class Scenes
 		Add<BBSimpleSceneLoadAction>(Button("CoverButton", root, "Book cover")).sceneToLoadNumber = 3;
 
 		// 6. Settings
+		Settings(root);
+
+		// 6. Debug drawer, 7. dice test
+		GameObject debug = Obj("DebugPanel", root);
+		BBShowDebugAction showDebug = Add<BBShowDebugAction>(Button("DebugButton", root, "Debug"));
+		showDebug.clippingPanel = Add<UIPanel>(debug);
+		showDebug.clippingPanel.clipRange = new Vector4(0, 0, 300, 0);
+		showDebug.openRange = new Vector4(0, 0, 300, 200);
+		GameObject runTest = Button("RunDiceTestButton", debug, "Run dice test");
+		Add<BBRunDiceTestAction>(runTest).delay = 0.5f;
+		GameObject holder = Obj("DiceTestHolder", debug);
+		Label("DiceTestNote", holder, "Dice test");
+		Add<BBStopDiceTestAction>(Button("StopDiceTestButton", holder, "Stop dice test")).parentHolder = holder;
+		showDebug.objectsToActivate = new[] { runTest, holder };
+
+		// 8. Outside links, 9. stored achievements
+		GameObject web = Button("WebsiteButton", root, "Website");
+		Add<BBLoadExternalURLAction>(web).url = "http://127.0.0.1/website";
+		BBLogEventAction log = Add<BBLogEventAction>(web);
+		log.param = "website";
+		Add<BBLoadGameCenterAchieves>(Button("RestoreAchievementsButton", root, "Restore achievements"));
+	}
+
+	/// The settings window (main menu and game page): font size and set, free choice, sounds.
+	static void Settings(GameObject root)
+	{
 		GameObject settings = Obj("Settings", root);
 		ConfigText("SettingsTitle", settings, "main menu settings", 200);
 		UILabel sizeLabel = Label("FontSizeLabel", settings);
@@ -269,26 +257,6 @@ public static partial class Scenes
 		sliderLabel.valueLabel = Label("VolumeLabel", settings);
 		sliderLabel.hot = true;
 		Add<BBCloseSettingsWindowAction>(Button("CloseSettingsButton", settings, "Close"));
-
-		// 6. Debug drawer, 7. dice test
-		GameObject debug = Obj("DebugPanel", root);
-		BBShowDebugAction showDebug = Add<BBShowDebugAction>(Button("DebugButton", root, "Debug"));
-		showDebug.clippingPanel = Add<UIPanel>(debug);
-		showDebug.clippingPanel.clipRange = new Vector4(0, 0, 300, 0);
-		showDebug.openRange = new Vector4(0, 0, 300, 200);
-		GameObject runTest = Button("RunDiceTestButton", debug, "Run dice test");
-		Add<BBRunDiceTestAction>(runTest).delay = 0.5f;
-		GameObject holder = Obj("DiceTestHolder", debug);
-		Label("DiceTestNote", holder, "Dice test");
-		Add<BBStopDiceTestAction>(Button("StopDiceTestButton", holder, "Stop dice test")).parentHolder = holder;
-		showDebug.objectsToActivate = new[] { runTest, holder };
-
-		// 8. Outside links, 9. stored achievements
-		GameObject web = Button("WebsiteButton", root, "Website");
-		Add<BBLoadExternalURLAction>(web).url = "http://127.0.0.1/website";
-		BBLogEventAction log = Add<BBLogEventAction>(web);
-		log.param = "website";
-		Add<BBLoadGameCenterAchieves>(Button("RestoreAchievementsButton", root, "Restore achievements"));
 	}
 
 	// ---------------------------------------------------------------- scene 3: book cover
@@ -320,16 +288,19 @@ public static partial class Scenes
 		coverButton.forceBigTexture_fr = Resources.Load<Texture>("Images/altCover_fr");
 	}
 
-	/// "bigImage": the full-screen viewer; a touch on the shown image closes it.
-	static void BigImage(GameObject root)
+	/// "bigImage": the full-screen viewer; a touch on the shown image closes it. On the game page it
+	/// rides in front of the page camera, so it covers the page's own touch targets.
+	static void BigImage(GameObject parent, Camera camera = null)
 	{
-		BBBigImage big = Add<BBBigImage>(At(Obj("bigImage", root), new Vector3(0, UIY, -60)));
+		Vector3 world = camera == null ? new Vector3(0, UIY, -60) : camera.transform.position + new Vector3(0, 0, 40);
+		BBBigImage big = Add<BBBigImage>(At(Obj("bigImage", parent), world));
 		big.blackFlag = Obj("BlackFlag", big.gameObject);
 		Add<Renderer>(big.blackFlag);
-		big.imageCanvas = Button("BigImageCanvas", big.gameObject, null, -60, new Vector3(0, UIY, -60));
+		big.imageCanvas = Button("BigImageCanvas", big.gameObject, null, -60, world);
 		big.imageCanvas.GetComponent<BoxCollider>().size = Vector3.one;
+		if (camera != null) big.imageCanvas.GetComponent<BBStandaloneButton>().raycastCamera = camera;
 		Add<Renderer>(big.imageCanvas);
-		Delegate<BBDelegateAction>(big.imageCanvas, big.gameObject, "doCloseImage");
+		Delegate(big.imageCanvas, big.gameObject, "doCloseImage");
 	}
 
 	// ---------------------------------------------------------------- scenes 4 and 5: extras

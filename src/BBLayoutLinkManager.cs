@@ -77,9 +77,10 @@ public class BBLayoutLinkManager : MonoBehaviour
 		{
 			button.gameObject.SetActive(false);
 			button.transform.parent = transform;
-			pool.Add(button);
 		}
 		
+		// Back at the front, in order, so the next layout gives each link the button it had.
+		pool.InsertRange(0, activeLinks);
 		activeLinks.Clear();
 	}
 	

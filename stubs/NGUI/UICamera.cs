@@ -6,11 +6,13 @@ public class UICamera : MonoBehaviour
 {
 	/// Where the last touch was, in screen pixels with y counted from the bottom.
 	public static Vector2 lastTouchPosition;
+	static bool touchMoved;
 
 	/// The touch goes down on target at position: OnPress(true).
 	public static void Press(GameObject target, Vector2 position)
 	{
 		lastTouchPosition = position;
+		touchMoved = false;
 		target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 	}
 
@@ -21,16 +23,20 @@ public class UICamera : MonoBehaviour
 		lastTouchPosition = position;
 		if(delta != Vector2.zero)
 		{
+			touchMoved = true;
 			target.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
-	/// The touch lifts at position: OnPress(false), then OnClick().
+	/// The touch lifts at position: OnPress(false), then OnClick() when it did not move.
 	public static void Release(GameObject target, Vector2 position)
 	{
 		Move(target, position);
 		target.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		if(!touchMoved)
+		{
+			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
 	}
 
 	/// A tap at position: press and release without moving.

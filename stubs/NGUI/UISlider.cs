@@ -4,6 +4,8 @@ using UnityEngine;
 public class UISlider : MonoBehaviour
 {
 	public float sliderValue = 1;
+	/// How many screen pixels a drag crosses from 0 to 1.
+	public float fullSize = 200;
 	float reportedValue = float.NaN;
 
 	/// Clamps the value and, when it differs from the last one reported, sends
@@ -17,5 +19,12 @@ public class UISlider : MonoBehaviour
 		}
 		reportedValue = sliderValue;
 		gameObject.SendMessage("OnSliderChange", sliderValue, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// A drag moves the value along with the touch.
+	void OnDrag(Vector2 delta)
+	{
+		sliderValue += delta.x / fullSize;
+		ForceUpdate();
 	}
 }

@@ -1,0 +1,183 @@
+// Rules of item descriptions, settings, JSON, saves, bookmarks and achievements.
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static World;
+
+public class DataTests
+{
+	[Fact]
+	public void ItemDescriptionsFollowTypeSlotsAndTemplates()
+	{
+		BBGameController gc = Game();
+		Assert.Equal("Name:Ann", new BBInventoryItem("n", "name", "Ann").inventoryDescription());
+		Assert.Equal("Arrows:4/10", new BBInventoryItem("a", "item", "Arrows", 4, 10).inventoryDescription());
+		Assert.Equal("Rope x3", new BBInventoryItem("r", "item", "Rope", 3, 0).inventoryDescription());
+		Assert.Equal("Key", new BBInventoryItem("k", "item", "Key", 1, 0).inventoryDescription());
+		Assert.Equal("Axe 2D6+3 (charges: 5)", new BBInventoryItem("x", "damage", "Axe") { diceValue = 2, baseValue = 3, charges = 5 }.inventoryDescription());
+		Assert.Equal("Club <dice>-1", new BBInventoryItem("c", "damage", "Club") { baseValue = -1 }.inventoryDescription());
+		Assert.Equal("Axe 2d6-1", new BBInventoryItem("x", "damage", "Axe") { statValue = 2, damageModifier = -1 }.damageDescription());
+		BBInventoryItem proxy = new BBInventoryItem("p", "proxy", "Rex", 4, 0);
+		Assert.Equal("Rex VIT:4", proxy.inventoryDescription());
+		BBConfigManager.instance.addTempConfigEntries(Hash("inventoryDisplay_proxy", "<name> (<quantity>)"));
+		Assert.Equal("Rex (4)", proxy.inventoryDescription());
+
+		// Carried items take their name and numbers from the book on the first section.
+		gc.character.inventory["Axe"] = new BBInventoryItem("Axe", "damage", "Old axe");
+		gc.changeSection(1);
+		BBInventoryItem axe = gc.character.inventoryItem("Axe");
+		Assert.Equal("Axe fighting 7", axe.name + " " + axe.statID + " " + axe.statValue);
+	}
+
+	[Fact]
+	public void SettingsTemporaryEntriesFiltersAndLanguage()
+	{
+		BBGameController gc = Game();
+		BBConfigManager config = BBConfigManager.instance;
+		config.addTempConfigEntries(Hash("GAMLBaseVersion", 5, "maskImages", "YES"));
+		Assert.Equal("5 True", config.intForKey("GAMLBaseVersion") + " " + config.boolForKey("maskImages"));
+		config.resetTempConfig();
+		Assert.Equal("1 False", config.intForKey("GAMLBaseVersion") + " " + config.boolForKey("maskImages"));
+
+		Assert.False(BBConfigManager.checkFilter(Hash("type", "filter", "value", "none")));
+		Assert.False(BBConfigManager.checkFilter(Hash("type", "filter")));
+		Assert.True(BBConfigManager.checkFilter(Hash("type", "filter", "value", "Key")));
+		gc.character.pickupItemWithID("Key", 1);
+		Assert.False(BBConfigManager.checkFilter(Hash("type", "filter", "value", "Key")));
+		gc.character.dropItemWithID("Key", 1);
+		Assert.True(BBConfigManager.checkFilter(Hash("type", "filter", "value", "Key")));
+
+		GameObject caption = new GameObject("Caption");
+		caption.AddComponent<TextMesh>().font = new Font();
+		BBConfigTextMesh text = caption.AddComponent<BBConfigTextMesh>();
+		text.configKey = "default no weapon";
+		text.maxWidth = 10000;
+		EngineHost.Step();
+		Assert.Equal("Bare hands", caption.GetComponent<TextMesh>().text);
+		config.changeLanguage("fr");
+		Assert.Equal("Mains nues", caption.GetComponent<TextMesh>().text);
+		Assert.Equal("fr", PlayerPrefs.GetString("au.com.tinmangames.language"));
+		Assert.Equal("book", config.stringForKey("gamebookPrefix"));
+		BBGameController.bookWithName("book");
+		Assert.Equal("fr_book", gc.bookName);
+	}
+
+	[Fact]
+	public void JsonRoundTripKeepsShapesAndNumbers()
+	{
+		Hashtable decoded = BBJSONParser.JsonDecode("{\"a\":[1,2.5,\"q\\\"é✓\",true,false,null,{\"b\":{}}],\"big\":3000000000}") as Hashtable;
+		ArrayList a = decoded["a"] as ArrayList;
+		Assert.Equal("Int32 Double String Boolean Boolean null Hashtable", string.Join(" ", a.Cast<object>().Select(o => o == null ? "null" : o.GetType().Name)));
+		Assert.Equal("q\"é✓", a[2]);
+		Assert.IsType<long>(decoded["big"]);
+		Assert.Equal(Canon(decoded), Canon(BBJSONParser.JsonDecode(BBJSONParser.JsonEncode(decoded))));
+		Assert.Null(BBJSONParser.JsonDecode("{\"a\":"));
+		Assert.Null(BBJSONParser.JsonDecode(""));
+	}
+
+	[Fact]
+	public void SavesKeepCharactersByNameAndStepsGoBack()
+	{
+		BBGameController gc = Game();
+		BBCharacter c = gc.character;
+		BBSaveGamesController saves = gc.saveGameController;
+		gc.changeSection(2); gc.autoSave();
+		gc.changeSection(3); gc.autoSave();
+		gc.changeSection(4); gc.autoSave();
+		c.pickupItemWithID("Arrows", 2, 5);
+		saves.saveCharacterWithName(c, "Mine");
+
+		BBSaveGamesController again = new BBSaveGamesController();
+		Assert.Equal("BBAutosaveBookmarkStep_1 BBAutosaveBookmarkStep_2 BBAutosaveBookmarkNameKey BBAutosaveBookmarkStep_3 Mine", string.Join(" ", again.saveGames.ToArray()));
+		Assert.Equal(new object[] { "Mine" }, again.saveGameNames().ToArray());
+		BBCharacter loaded = again.loadSavedCharacter("Mine");
+		Assert.Equal(Canon(c.archiveRepresentation()), Canon(loaded.archiveRepresentation()));
+		Assert.Equal(4, loaded.currentSectionID);
+		Assert.NotEmpty(loaded.stashedInventory);
+
+		// Back to step 2 (section 3, before the stash), without its temporary Smoke.
+		gc.goBackOneStep();
+		BBCharacter back = gc.character;
+		Assert.Equal(3, back.currentSectionID);
+		Assert.Null(back.inventoryItem("Smoke"));
+		Assert.Equal("1 0", Q(back, "Lantern", "Arrows"));
+		Assert.Equal(Canon(back.archiveRepresentation()), Canon(saves.loadAutosavedCharacter().archiveRepresentation()));
+
+		BBCharacter none = again.loadSavedCharacter("Nope");
+		Assert.Empty(none.inventory);
+		Assert.Empty(again.saveGames);
+	}
+
+	[Fact]
+	public void BookmarksAreCountedNamedAndLoaded()
+	{
+		BBGameController gc = Game();
+		BBCharacter c = gc.character;
+		BBSaveGamesController saves = gc.saveGameController;
+		BBConfigManager.instance.addTempConfigEntries(Hash("use random display IDs", "YES"));
+		gc.changeSection(2);
+		Assert.False(c.hasBookmarks());
+		c.pickupItemWithID("Bookmark", 2);
+		saves.autosaveCharacter(c);
+		Assert.False(c.carryingItem("Bookmark"));
+		Assert.True(c.hasBookmarks());
+		for (int i = 0; i < 3; i++) saves.useNextBookmarkForCharacter(c, gc.section.displayID);
+		Assert.Equal(new object[] { "Act 1 Scene 17", "Act 1 Scene 17 #2" }, saves.saveGameNames().ToArray());
+		Assert.Equal(0, saves.availableBookmarkCount());
+		Assert.False(c.hasBookmarks());
+		c.pickupItemWithID("canHaveUnlimitedBookmarks", 1);
+		Assert.True(c.hasBookmarks());
+
+		gc.changeSection(3);
+		Assert.True(gc.hasPlacedBookmarks());
+		gc.loadLastBookmark();
+		Assert.NotSame(c, gc.character);
+		Assert.Equal(2, gc.character.currentSectionID);
+		Assert.Equal(0, gc.character.inventoryItemQuantity("Smoke"));
+
+		gc.changeSection(-1);
+		Assert.True(saves.loadAutosavedCharacter().isDead());
+	}
+
+	[Fact]
+	public void AchievementsAreGainedOnceFromCountsAndKept()
+	{
+		BBGameController gc = Game();
+		BBCharacter c = gc.character;
+		BBAchievementController ach = BBAchievementController.instance;
+		c.pickupItemWithID("Lantern", 1);
+		Assert.False(ach.hasGainedAchievement("ACH7"));
+		c.pickupItemWithID("Lantern", 1);
+		Assert.True(ach.hasGainedAchievement("ACH7"));
+		Assert.Equal("Achievement: Light bearer: carry light", GameObject.Find("AchievementText").GetComponent<UILabel>().text);
+		c.pickupItemWithID("Lantern", 1);
+		Assert.Equal("3 1", ach.itemCount("Lantern") + " " + ach.itemCount("ACH7"));
+
+		// No requirement: collecting the achievement's own ID gains it.
+		c.pickupItemWithID("Hoarder", 1);
+		Assert.True(ach.hasGainedAchievement("ACH3"));
+		// The classic win needs the classic difficulty.
+		c.pickupItemWithID("WinToken", 1);
+		Assert.False(ach.hasGainedAchievement("ACH9"));
+		c.setClassic();
+		c.pickupItemWithID("WinToken", 1);
+		Assert.True(ach.hasGainedAchievement("ACH9"));
+
+		ach.diceDidRollWithResults(new ArrayList { 6, 1, 6, 6, 1 });
+		Assert.Equal("True False", ach.hasGainedAchievement("ACH5") + " " + ach.hasGainedAchievement("ACH6"));
+		ach.gainAchievementWithImage("map");
+		Assert.True(ach.hasGainedAchievement("ACH11"));
+
+		Assert.Equal("3 5 6 7 9", string.Join(" ", ach.itemAchievementList().Select(a => a.achievementID)));
+		BBConfigManager.instance.addTempConfigEntries(Hash("autoSortAchievements", false, "achievementOrder", "LightBearer,Nope,Hoarder"));
+		Assert.Equal("LightBearer Hoarder", string.Join(" ", ach.itemAchievementList().Select(a => a.gameID)));
+		Assert.Equal("LightBearer", ach.achievementWithGameCenterID("HOH_7").gameID);
+
+		// Kept in the data folder: a restarted game still has them.
+		gc.autoSave();
+		Game(Application.persistentDataPath);
+		Assert.True(BBAchievementController.instance.hasGainedAchievement("ACH7"));
+		Assert.Equal(3, BBAchievementController.instance.itemCount("Lantern"));
+	}
+}
