@@ -152,12 +152,13 @@ public static partial class Scenes
 		return quantity;
 	}
 
-	/// A list of item buttons made from buttonPrefab (BBCloneInventoryWeapons), in its own column.
-	static BBCloneInventoryWeapons ItemButtons(string name, GameObject parent, string category, int column, GameObject buttonPrefab)
+	/// A list of item buttons made from buttonPrefab (BBCloneInventoryWeapons), in its own column;
+	/// categories are separated by commas.
+	static BBCloneInventoryWeapons ItemButtons(string name, GameObject parent, string categories, int column, GameObject buttonPrefab)
 	{
 		GameObject g = At(Obj(name, parent), Cell(8 * columns + column, -30));
 		BBCloneInventoryWeapons list = Add<BBCloneInventoryWeapons>(g);
-		list.categories = new[] { category };
+		list.categories = categories.Split(',');
 		list.showsWhenEmpty = true;
 		list.listLabel = Label(name + "Empty", g);
 		list.buttonPrefab = buttonPrefab;
@@ -212,7 +213,8 @@ public static partial class Scenes
 				special.buttonBackground = Sprite("Background", g, "button");
 				special.strikethrough = Sprite("Strikethrough", g, "strikethrough");
 			}));
-			ItemButtons("UseItems", inv, "item", landscape ? 6 : 4, ItemButtonPrefab("UseItemButton", (g, label) => {
+			// Items and healing items (the stim patches) are used from this list.
+			ItemButtons("UseItems", inv, "item,healing", landscape ? 6 : 4, ItemButtonPrefab("UseItemButton", (g, label) => {
 				BBUseItemAction use = Add<BBUseItemAction>(g);
 				use.valueLabel = label;
 				use.buttonBackground = Sprite("Background", g, "button");

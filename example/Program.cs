@@ -70,7 +70,9 @@ public static class Player
 		float dx = 0, dy = 0;
 		int n;
 		if (words[0] == "show") { Show(output); return; }
-		if (words[0] == "wait" && Number(rest, out float seconds)) { EngineHost.Advance(seconds); return; }
+		if (words[0] == "wait" && Number(rest, out float seconds)) { Settle(seconds); return; }
+		// The game goes to the background (OnApplicationPause(true)) and comes back.
+		if (line == "pause") { EngineHost.Pause(true); Settle(settleTime); EngineHost.Pause(false); return; }
 		if (words[0] == "pref" && words.Length >= 3)
 		{
 			string value = rest.Substring(words[1].Length).Trim();
@@ -106,14 +108,38 @@ public static class Player
 		}
 		else
 		{
-			output.WriteLine("cannot read: " + line + "  (tap NAME, drag NAME DX DY, swipe left|right|up|down, link N, popup N, wait SECONDS, pref KEY VALUE, show, quit)");
+			output.WriteLine("cannot read: " + line + "  (tap NAME, drag NAME DX DY, swipe left|right|up|down, link N, popup N, wait SECONDS, pause, pref KEY VALUE, show, quit)");
 			return;
 		}
 		if (target == null) { output.WriteLine("no object named " + rest); return; }
 		if (words[0] == "swipe") Drag(target, new Vector3(Screen.width / 2f, Screen.height / 2f, 0), new Vector2(dx, dy));
 		else if (words[0] == "drag") Drag(target, ScreenPoint(target), new Vector2(dx, dy));
 		else Tap(target);
-		EngineHost.Advance(settleTime);
+		Settle(settleTime);
+	}
+
+	// ---------------------------------------------------------------- frames and sounds
+
+	/// Sounds started since the last show (an effect is over before a touch has settled).
+	static readonly List<string> heard = new List<string>();
+	static readonly Dictionary<AudioSource, float> playedFor = new Dictionary<AudioSource, float>();
+
+	/// One frame, noting each sound that started in it (a muted source is not heard).
+	static void Frame()
+	{
+		EngineHost.Step();
+		foreach (AudioSource a in UObject.FindObjectsOfType<AudioSource>())
+		{
+			bool started = a.isPlaying && (!playedFor.TryGetValue(a, out float before) || a.time < before);
+			playedFor[a] = a.isPlaying ? a.time : float.MaxValue;
+			if (started && a.volume > 0) heard.Add(a.clip.name);
+		}
+	}
+
+	static void Settle(float seconds)
+	{
+		float end = Time.time + seconds - EngineHost.frameTime * 0.5f;
+		do Frame(); while (Time.time < end);
 	}
 
 	// ---------------------------------------------------------------- touches
@@ -169,9 +195,9 @@ public static class Player
 		Input.SetMousePosition(point);
 		Input.SetMouseButton(0, true);
 		UICamera.Press(g, point);
-		EngineHost.Step();
+		Frame();
 		Input.SetMouseButton(0, false);
-		EngineHost.Step();
+		Frame();
 		if (g != null) UICamera.Release(g, point);
 	}
 
@@ -179,14 +205,14 @@ public static class Player
 	public static void Drag(GameObject g, Vector3 start, Vector2 delta)
 	{
 		UICamera.Press(g, start);
-		EngineHost.Step();
+		Frame();
 		for (int i = 1; i <= 4; i++)
 		{
 			UICamera.Move(g, (Vector2)start + delta * (i / 4f));
-			EngineHost.Step();
+			Frame();
 		}
 		UICamera.Release(g, (Vector2)start + delta);
-		EngineHost.Step();
+		Frame();
 	}
 
 	// ---------------------------------------------------------------- what the player sees
@@ -204,6 +230,11 @@ public static class Player
 			.Where(l => l.transform.position.x + l.width >= left && l.transform.position.x <= right)
 			.Select(l => (line: l, column: Screen.width > Screen.height && l.transform.position.x + l.width / 2 > (left + right) / 2 ? 1 : 0))
 			.OrderBy(l => l.column).ThenByDescending(l => l.line.transform.position.y).ThenBy(l => l.line.transform.position.x);
+		// Empty lines draw nothing and one the layout skipped stays wherever it was, so a blank is
+		// shown where the gap to the line above holds an empty line (content lines advance by their
+		// height and half a line height, an empty line by half a line height more).
+		float halfLine = (BBLinePool.instance != null ? BBLinePool.instance.lineHeight : 20) / 2;
+		(int column, float bottom) previous = (-1, 0);
 		foreach (var entry in lines)
 		{
 			List<string> words = new List<string>();
@@ -215,6 +246,10 @@ public static class Player
 				else if (image != null) words.Add("[image " + image.imageName + "]");
 				else if (item.GetComponent<TextMesh>() != null) words.Add(item.GetComponent<TextMesh>().text);
 			}
+			if (words.Count == 0) continue;
+			float top = entry.line.transform.position.y;
+			if (previous.column == entry.column && previous.bottom - top > halfLine / 2) result.Add((entry.column, ""));
+			previous = (entry.column, top - entry.line.height - halfLine);
 			result.Add((entry.column, string.Join(" ", words)));
 		}
 		return result;
@@ -295,6 +330,11 @@ public static class Player
 			output.WriteLine("full screen picture: " + picture.imageName + " (tap " + picture.name + " to close)");
 		foreach (BBVoiceOverController voice in UObject.FindObjectsOfType<BBVoiceOverController>().Where(v => v.audio.isPlaying))
 			output.WriteLine("narration playing: " + voice.audio.clip.name);
+		if (heard.Count > 0) output.WriteLine("sounds heard: " + string.Join(", ", heard));
+		heard.Clear();
+		List<string> sounds = UObject.FindObjectsOfType<AudioSource>()
+			.Where(a => a.isPlaying && a.volume > 0 && a.GetComponent<BBVoiceOverController>() == null).Select(a => a.clip.name).ToList();
+		if (sounds.Count > 0) output.WriteLine("sounds playing: " + string.Join(", ", sounds));
 		foreach (ImageEffectBase effect in UObject.FindObjectsOfType<ImageEffectBase>().Where(e => e.enabled))
 			output.WriteLine("screen effect on: " + effect.name + " (" + effect.GetType().Name + ")");
 		if (buttons.Count > 0) output.WriteLine("buttons: " + string.Join(", ", buttons));

@@ -173,12 +173,13 @@ public class BBConfigManager : MonoBehaviour
 	/// <summary>
 	/// True means the content after this filter record, up to the next filter record, is skipped.
 	/// The record's value names an item: the content shows only while the character carries it.
-	/// "none" (or no value) ends filtering and skips nothing.
+	/// "none" (or no value) ends filtering and skips nothing, and so does every filter while free
+	/// choice (BBFreeChoiceButtonAction) has the section read in full.
 	/// </summary>
 	public static bool checkFilter(Hashtable filterRecord)
 	{
 		string itemID = filterRecord["value"] as string;
-		if (itemID == null || itemID == "none") {
+		if (itemID == null || itemID == "none" || instance.boolForKey("freeReadModeActive")) {
 			return false;
 		}
 		

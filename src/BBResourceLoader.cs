@@ -24,7 +24,9 @@ public class BBResourceLoader
 		}
 		
 		material.mainTexture = textureNamed(placeholderName);
-		owner.StartCoroutine(loadAfterDelay(imageName, material, delay));
+		// The wait runs on the kept animation helper: the owner's line is switched off and on as
+		// the layout reflows, which would stop a coroutine of the owner's own.
+		BBAnimationHelper.instance.StartCoroutine(loadAfterDelay(imageName, material, delay));
 	}
 	
 	public static void resetSharedTexture()

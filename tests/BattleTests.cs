@@ -99,14 +99,15 @@ public class BattleTests
 		Pick(s[3], 3);
 		Assert.Equal("WIN", Outcome("b1"));
 
+		// A failed Charisma side loses only once Wits has had its three picks.
 		both = Start<BBCloneBattleOfWitsAndCharisma>("battleOfWitsAndCharisma", "b2");
-		Pick(s[0], 2);
-		Pick(s[1], 0);
-		Pick(s[2], 0);
 		Pick(s[3], 1);
 		Pick(s[4], 0);
-		Assert.Equal("", Outcome("b2"));
 		Pick(s[5], 2);
+		Pick(s[0], 2);
+		Pick(s[1], 0);
+		Assert.Equal("", Outcome("b2"));
+		Pick(s[2], 0);
 		Assert.Equal("LOSE", Outcome("b2"));
 
 		both = Start<BBCloneBattleOfWitsAndCharisma>("battleOfWitsAndCharisma", "b3");

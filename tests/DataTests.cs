@@ -93,7 +93,7 @@ public class DataTests
 		Assert.Equal(new object[] { "Mine" }, again.saveGameNames().ToArray());
 		BBCharacter loaded = again.loadSavedCharacter("Mine");
 		Assert.Equal(Canon(c.archiveRepresentation()), Canon(loaded.archiveRepresentation()));
-		Assert.Equal(4, loaded.currentSectionID);
+		Assert.Equal("4 Arrows:2/5", loaded.currentSectionID + " " + loaded.inventoryItem("Arrows").inventoryDescription());
 		Assert.NotEmpty(loaded.stashedInventory);
 
 		// Back to step 2 (section 3, before the stash), without its temporary Smoke.

@@ -63,8 +63,11 @@ static class World
 	"imageMeta": {}}
 	""";
 
+	static readonly string dataRoot = Path.Combine(Path.GetTempPath(), "gamebook-tests-" + Environment.ProcessId);
+
 	static World()
 	{
+		AppDomain.CurrentDomain.ProcessExit += (sender, e) => { try { Directory.Delete(dataRoot, true); } catch (IOException) { } };
 		Directory.CreateDirectory(Path.Combine(Resources.rootPath, "Books"));
 		// "@A4" stands for four ten-letter words "aaaaaaaaaa" (one letter per run), to keep widths exact.
 		string text = System.Text.RegularExpressions.Regex.Replace(book, "@([A-Z])([0-9]+)",
@@ -79,7 +82,7 @@ static class World
 		EngineHost.Reset();
 		Screen.SetResolution(width, height, true);
 		EngineHost.throwExceptions = true;
-		Application.persistentDataPath = data ?? Path.Combine(Path.GetTempPath(), "t1-" + Guid.NewGuid().ToString("N"));
+		Application.persistentDataPath = data ?? Path.Combine(dataRoot, Guid.NewGuid().ToString("N"));
 		EngineHost.Build(Scenes.BuildStartup);
 		UnityEngine.Object.DestroyImmediate(GameObject.Find("Startup"));
 		BBGameController gc = BBGameController.instance;
