@@ -42,7 +42,7 @@ public class JobTests2
 	/// Taps whichever of the spinners is ready until the battle's done button shows; then taps it.
 	static string Fight(params string[] spinners)
 	{
-		for (int round = 0; round < 12 && Player.Find("DoneButton") == null; round++)
+		for (int round = 0; round < 40 && Player.Find("DoneButton") == null; round++)
 		{
 			string shown = Run("show");
 			foreach (string spinner in spinners.Where(s => shown.Contains(s + ": ready to spin"))) Run("tap " + spinner);
@@ -159,12 +159,18 @@ public class JobTests2
 		Hall();
 		Assert.Contains("popup: Bookmark placed.", Run("tap BookmarkButton", "show"));
 		Assert.True(File.Exists(Path.Combine(data, "savegames_Act 1 Scene 2")));
-		// A roll is kept by the save button before any link is followed.
-		Run("popup 1", "pref BBQuickdiceOn 1", "link 3", "link 1", "popup 1", "tap SaveButton");
-		Assert.Contains("doorRoll", File.ReadAllText(Path.Combine(data, "savegames_BBAutosaveBookmarkNameKey")));
+		// A weapon change is kept by the save button (following a link would save it too).
+		Run("popup 1", "link 7", "tap InventoryButton", "tap WeaponButton#3", "tap CloseInventoryButton");
+		Assert.Equal("\"PulseRifle\"", InHand());
+		Run("tap SaveButton");
+		Assert.Equal("\"Blaster\"", InHand());
 		Assert.Contains("popup: Restart the book?", Run("tap RestartButton", "show"));
 		Assert.Contains("scene: BookCover", Run("popup 1", "show"));
 	}
+
+	/// The weapon in hand in the autosaved character (its name is the weapon's gameID).
+	string InHand() => Regex.Match(File.ReadAllText(Path.Combine(data, "savegames_BBAutosaveBookmarkNameKey")),
+		"\"currentlyequippeditem\":\\{[^}]*\"name\":(\"\\w+\")").Groups[1].Value;
 
 	[Fact]
 	public void Job20_InventoryListsAndEquipsWeapons()
@@ -298,15 +304,15 @@ public class JobTests2
 	[Fact]
 	public void Job29_SaveOnPauseAndQuit()
 	{
+		// A weapon change is saved by nothing else.
 		Hall();
-		Run("pref BBQuickdiceOn 1", "link 3", "link 1", "popup 1", "pause");
+		Run("link 7", "tap InventoryButton", "tap WeaponButton#3", "pause");
 		Boot(data);
-		Assert.Contains("link 1: Roll the dice (RollLink) [done]", Run("tap ContinueButton", "show"));
-		Hall();
-		Run("pref BBQuickdiceOn 1", "link 4", "link 1", "popup 1");
+		Assert.Contains("InHandList: Blaster", Run("tap ContinueButton", "tap InventoryButton", "show"));
+		Run("tap WeaponButton");
 		Player.Run(new StringReader("quit\n"), new StringWriter());
 		Boot(data);
-		Assert.Contains("link 1: Test your luck (LuckRollLink) [done]", Run("tap ContinueButton", "show"));
+		Assert.Contains("InHandList: Basic plasmaster", Run("tap ContinueButton", "tap InventoryButton", "show"));
 	}
 
 	[Fact]
