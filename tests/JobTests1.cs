@@ -97,7 +97,7 @@ public class JobTests1
 		string menu = Run("tap FrenchButton", "show");
 		Assert.Contains("NewGameButton \"Nouvelle partie\"", menu);
 		Assert.Contains("SettingsTitle: Réglages", menu);
-		Assert.Contains("  | Les Épreuves du Clone", Run("tap NewGameButton", "show"));
+		Assert.Contains("  | La Salle des Portes", Run("tap NewGameButton", "show"));
 		Assert.Contains("NewGameButton \"New Game\"", Run("tap MenuButton", "tap EnglishButton", "show"));
 	}
 
@@ -173,13 +173,13 @@ public class JobTests1
 		Boot();
 		string first = Run("tap NewGameButton", "show");
 		Assert.Contains("page 1 / 4", first);
-		Assert.Contains("  | The Clone Trials\n  | \n  | Act One: the waking\n", first);
+		Assert.Contains("  | The Hall of Doors\n  | \n  | Act One: the waking\n", first);
 		Assert.Contains("ActLabel: Act 1", first);
 		Assert.Contains("SceneLabel: Scene 1", first);
 		string second = Run("swipe left", "show");
 		Assert.Contains("  | your wits, your charm, your luck, your patience with extra-\n  | ordinarily long corridors", second);
 		Assert.Contains("  | [image hall_col]\n", second);
-		Assert.Contains("TitleHeader: The Clone Trials", second);
+		Assert.Contains("TitleHeader: The Hall of Doors", second);
 		Assert.Contains("  | Open the door to the Hall of Doors [1]", Run("swipe left", "swipe left", "show"));
 		// Landscape: two columns a spread.
 		Boot(null, 1024, 768);
