@@ -13,17 +13,10 @@ public class BBAnimationHelper : MonoBehaviour
 	// The latest tween started on each key; an older tween on the same key stops writing.
 	private static Dictionary<object, int> tweenTokens = new Dictionary<object, int>();
 	
-	/// <summary>
-	/// Finds the helper in the scene on first use, and makes one if there is none.
-	/// </summary>
 	public static BBAnimationHelper instance {
 		get {
 			if (sharedInstance == null) {
 				sharedInstance = FindObjectOfType(typeof(BBAnimationHelper)) as BBAnimationHelper;
-				
-				if (sharedInstance == null) {
-					sharedInstance = new GameObject("BBAnimationHelper").AddComponent<BBAnimationHelper>();
-				}
 			}
 			
 			return sharedInstance;
@@ -82,11 +75,7 @@ public class BBAnimationHelper : MonoBehaviour
 		}
 		
 		lerpAction(1.0f);
-		
-		if(completion != null)
-		{
-			completion();
-		}
+		completion();
 	}
 	
 	private static IEnumerator nextFrameRoutine(System.Action action)
@@ -119,8 +108,7 @@ public static class BBAnimationExtensions
 		
 		BBAnimationHelper.tween((theTransform, "localEulerAngles"), seconds, delegate(float lerpValue) {
 			if(theTransform != null) {
-				theTransform.localEulerAngles = new Vector3(lerpAngle(start.x, destination.x, lerpValue),
-					lerpAngle(start.y, destination.y, lerpValue), lerpAngle(start.z, destination.z, lerpValue));
+				theTransform.localEulerAngles = Vector3.Lerp(start, destination, lerpValue);
 			}
 		}, null);
 	}
@@ -131,14 +119,5 @@ public static class BBAnimationExtensions
 		{
 			theObject.transform.GetChild(i).gameObject.SetActive(active);
 		}
-	}
-	
-	/// <summary>
-	/// Turns the short way round, so 350 to 10 degrees passes through 0.
-	/// </summary>
-	private static float lerpAngle(float from, float to, float lerpValue)
-	{
-		float delta = ((to - from) % 360.0f + 540.0f) % 360.0f - 180.0f;
-		return from + delta * lerpValue;
 	}
 }

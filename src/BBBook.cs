@@ -10,8 +10,8 @@ using UnityEngine;
 //                  {"type":"plus","value":{"gameID":"gold","modifierID":"loot"}} (minus alike),
 //                  {"type":"stash"}, {"type":"unstash"}, {"type":"gameEngineCommand","value":"forceEquip:Gun"},
 //                  {"type":"image","value":"picture"}, {"type":"filter","value":"Key"} ... {"type":"filter","value":"none"}
-//   "sectionMap":  { "1": "1", "2": "17" }     display IDs, read when "use random display IDs" is on
-//   "gameObjects": { "<gameID>": { ... } }     the key is the gameID (copied in as "gameID" when absent)
+//   "sectionMap":  { "1": "1", "2": "17" }     display IDs as text, read when "use random display IDs" is on
+//   "gameObjects": { "<gameID>": { ... } }     the key is the gameID (copied in as "gameID")
 //   "imageMeta":   { "<image>": { "width": 320, "height": 200 } }
 // gameObjects keys, as their readers use them:
 //   items (BBCharacter.pickupItemWithID, BBInventoryItem.updateWithBook): type, name, and as needed
@@ -32,53 +32,24 @@ using UnityEngine;
 /// </summary>
 public class BBBook
 {
-	public string bookName;
-	public Hashtable imageMeta = new Hashtable();
+	public Hashtable imageMeta;
 	
-	private Hashtable sections = new Hashtable();
-	private Hashtable sectionMap = new Hashtable();
-	private Hashtable gameObjects = new Hashtable();
+	private Hashtable sections;
+	private Hashtable sectionMap;
+	private Hashtable gameObjects;
 	private Hashtable sectionCache = new Hashtable();
 	
 	public BBBook(string name)
 	{
-		bookName = name;
-		
 		TextAsset bookFile = Resources.Load("Books/" + name) as TextAsset;
-		if (bookFile == null) {
-			Debug.Log("CANNOT FIND BOOK: " + name);
-			return;
-		}
-		
 		Hashtable book = BBJSONParser.JsonDecode(bookFile.text) as Hashtable;
-		if (book == null) {
-			Debug.Log("BOOK IS NOT A JSON OBJECT: " + name);
-			return;
-		}
-		
-		if (book["sections"] is Hashtable) {
-			sections = book["sections"] as Hashtable;
-		}
-		if (book["imageMeta"] is Hashtable) {
-			imageMeta = book["imageMeta"] as Hashtable;
-		}
-		if (book["gameObjects"] is Hashtable) {
-			gameObjects = book["gameObjects"] as Hashtable;
-		}
-		
-		// BBSection reads display IDs as text.
-		Hashtable rawMap = book["sectionMap"] as Hashtable;
-		if (rawMap != null) {
-			foreach (DictionaryEntry entry in rawMap) {
-				sectionMap[entry.Key] = string.Empty + entry.Value;
-			}
-		}
+		sections = book["sections"] as Hashtable;
+		sectionMap = book["sectionMap"] as Hashtable;
+		gameObjects = book["gameObjects"] as Hashtable;
+		imageMeta = book["imageMeta"] as Hashtable;
 		
 		foreach (DictionaryEntry entry in gameObjects) {
-			Hashtable record = entry.Value as Hashtable;
-			if (record != null && record["gameID"] == null) {
-				record["gameID"] = entry.Key;
-			}
+			(entry.Value as Hashtable)["gameID"] = entry.Key;
 		}
 	}
 	
@@ -91,8 +62,8 @@ public class BBBook
 	{
 		Hashtable cached = sectionCache[sectionID] as Hashtable;
 		if (cached != null) {
-			BBCharacter character = currentCharacter();
-			if ((cached["character"] as BBCharacter) == character && (int)cached["pickupIndex"] == pickupIndexOf(character)) {
+			BBCharacter character = BBGameController.instance.character;
+			if ((cached["character"] as BBCharacter) == character && (int)cached["pickupIndex"] == character.pickupIndex) {
 				return cached["section"] as BBSection;
 			}
 		}
@@ -105,37 +76,15 @@ public class BBBook
 	public BBSection cacheSectionWithID(int sectionID)
 	{
 		ArrayList records = sections[string.Empty + sectionID] as ArrayList;
-		if (records == null) {
-			Debug.Log("CANNOT FIND SECTION " + sectionID + " IN BOOK " + bookName);
-			records = new ArrayList();
-		}
-		
 		BBSection section = new BBSection(sectionID, records, sectionMap);
 		
-		BBCharacter character = currentCharacter();
+		BBCharacter character = BBGameController.instance.character;
 		Hashtable cached = new Hashtable();
 		cached["section"] = section;
 		cached["character"] = character;
-		cached["pickupIndex"] = pickupIndexOf(character);
+		cached["pickupIndex"] = character.pickupIndex;
 		sectionCache[sectionID] = cached;
 		return section;
-	}
-	
-	private BBCharacter currentCharacter()
-	{
-		BBGameController controller = BBGameController.instance;
-		if (controller == null) {
-			return null;
-		}
-		return controller.character;
-	}
-	
-	private int pickupIndexOf(BBCharacter character)
-	{
-		if (character == null) {
-			return -1;
-		}
-		return character.pickupIndex;
 	}
 	
 	/// <summary>
@@ -143,9 +92,6 @@ public class BBBook
 	/// </summary>
 	public Hashtable gameObjectWithID(string gameID)
 	{
-		if (gameID == null) {
-			return null;
-		}
 		return gameObjects[gameID] as Hashtable;
 	}
 	
@@ -154,7 +100,7 @@ public class BBBook
 		ArrayList result = new ArrayList();
 		foreach (DictionaryEntry entry in gameObjects) {
 			Hashtable record = entry.Value as Hashtable;
-			if (record != null && type.Equals(record["type"])) {
+			if (type.Equals(record["type"])) {
 				result.Add(record);
 			}
 		}
@@ -166,13 +112,10 @@ public class BBBook
 	/// </summary>
 	public Vector2 imageSizeForKey(string key)
 	{
-		if (key == null) {
-			return Vector2.zero;
-		}
 		Hashtable meta = imageMeta[key] as Hashtable;
 		if (meta == null) {
 			return Vector2.zero;
 		}
-		return new Vector2(Convert.ToSingle(meta["width"] ?? 0), Convert.ToSingle(meta["height"] ?? 0));
+		return new Vector2(Convert.ToSingle(meta["width"]), Convert.ToSingle(meta["height"]));
 	}
 }

@@ -1,16 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// The page-turn animation: the overlay page showing the page being left slides one pageWidth
-/// away over flipDuration seconds of game time, to the left going forward and to the right going
-/// back. reset puts it back in front of the camera.
+/// The page-turn animation: the overlay page (this object) showing the page being left slides one
+/// pageWidth away over flipDuration seconds of game time, to the left going forward and to the
+/// right going back. reset puts it back in front of the camera.
 /// </summary>
 public class BBCameraPageFlipper : MonoBehaviour
 {
 	public float pageWidth = 1024;
 	public float flipDuration = 0.4f;
-	// The object that slides; this object when unset.
-	public Transform flipPage;
 	
 	private Vector3 restPosition;
 	private Vector3 targetPosition;
@@ -18,18 +16,13 @@ public class BBCameraPageFlipper : MonoBehaviour
 	
 	public void setup()
 	{
-		if (flipPage == null)
-		{
-			flipPage = transform;
-		}
-		
-		restPosition = flipPage.localPosition;
+		restPosition = transform.localPosition;
 	}
 	
 	public void reset()
 	{
 		flipProgress = 1;
-		flipPage.localPosition = restPosition;
+		transform.localPosition = restPosition;
 	}
 	
 	public void doFlipForward()
@@ -60,6 +53,6 @@ public class BBCameraPageFlipper : MonoBehaviour
 		flipProgress = Mathf.Min(1, flipProgress + Time.deltaTime / flipDuration);
 		// Eases out: fast at first, slowing as the page leaves.
 		float eased = 1 - (1 - flipProgress) * (1 - flipProgress);
-		flipPage.localPosition = Vector3.Lerp(restPosition, targetPosition, eased);
+		transform.localPosition = Vector3.Lerp(restPosition, targetPosition, eased);
 	}
 }

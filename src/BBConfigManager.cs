@@ -19,23 +19,19 @@ public class BBConfigManager : MonoBehaviour
 	private static BBConfigManager sharedInstance = null;
 	
 	/// <summary>
-	/// Found in the scene on first use, or made when the scene has none; the settings load then.
+	/// Found in the scene on first use; the settings load then.
 	/// </summary>
 	public static BBConfigManager instance {
 		get {
 			if (sharedInstance == null) {
 				sharedInstance = FindObjectOfType(typeof(BBConfigManager)) as BBConfigManager;
-				if (sharedInstance == null) {
-					GameObject configObject = new GameObject("BBConfigManager");
-					sharedInstance = configObject.AddComponent<BBConfigManager>();
-				}
 				sharedInstance.loadConfig();
 			}
 			return sharedInstance;
 		}
 	}
 	
-	public void loadConfig()
+	private void loadConfig()
 	{
 		config = loadSettings("config");
 		
@@ -51,17 +47,7 @@ public class BBConfigManager : MonoBehaviour
 	private Hashtable loadSettings(string resourceName)
 	{
 		TextAsset settingsFile = Resources.Load(resourceName) as TextAsset;
-		if (settingsFile == null) {
-			Debug.Log("CANNOT FIND SETTINGS FILE: " + resourceName);
-			return new Hashtable();
-		}
-		
-		Hashtable settings = BBJSONParser.JsonDecode(settingsFile.text) as Hashtable;
-		if (settings == null) {
-			Debug.Log("SETTINGS FILE IS NOT A JSON OBJECT: " + resourceName);
-			return new Hashtable();
-		}
-		return settings;
+		return BBJSONParser.JsonDecode(settingsFile.text) as Hashtable;
 	}
 	
 	/// <summary>
@@ -99,7 +85,7 @@ public class BBConfigManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Null when the key is absent; numbers and true/false come back as text.
+	/// Null when the key is absent; numbers come back as text.
 	/// </summary>
 	public string stringForKey(string key)
 	{
@@ -107,29 +93,19 @@ public class BBConfigManager : MonoBehaviour
 		if (value == null) {
 			return null;
 		}
-		if (value is string) {
-			return (string)value;
-		}
 		return Convert.ToString(value, CultureInfo.InvariantCulture);
 	}
 	
 	/// <summary>
-	/// true, "YES", "true" or a non-zero number are true; anything else, or no entry, is false.
+	/// true or "YES" are true; anything else, or no entry, is false.
 	/// </summary>
 	public bool boolForKey(string key)
 	{
 		object value = valueForKey(key);
-		if (value == null) {
-			return false;
-		}
 		if (value is bool) {
 			return (bool)value;
 		}
-		if (value is string) {
-			string text = ((string)value).Trim().ToLowerInvariant();
-			return text == "yes" || text == "true" || text == "1";
-		}
-		return floatForKey(key) != 0;
+		return "YES".Equals(value);
 	}
 	
 	public int intForKey(string key)
@@ -137,37 +113,20 @@ public class BBConfigManager : MonoBehaviour
 		return BBSystemHelper.intFromHashObject(valueForKey(key));
 	}
 	
+	/// <summary>
+	/// 0 when the key is absent.
+	/// </summary>
 	public float floatForKey(string key)
 	{
-		object value = valueForKey(key);
-		if (value == null || value is bool) {
-			return 0;
-		}
-		float result;
-		if (float.TryParse(Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out result)) {
-			return result;
-		}
-		return 0;
+		return Convert.ToSingle(valueForKey(key), CultureInfo.InvariantCulture);
 	}
 	
 	/// <summary>
-	/// A JSON array, or text split at commas; null when the key is absent.
+	/// The entry's JSON array of texts.
 	/// </summary>
 	public string[] stringArrayForKey(string key)
 	{
-		object value = valueForKey(key);
-		if (value == null) {
-			return null;
-		}
-		ArrayList list = value as ArrayList;
-		if (list == null) {
-			return stringForKey(key).Split(new char[] {','});
-		}
-		string[] result = new string[list.Count];
-		for (int i = 0; i < list.Count; i++) {
-			result[i] = Convert.ToString(list[i], CultureInfo.InvariantCulture);
-		}
-		return result;
+		return (string[])((ArrayList)valueForKey(key)).ToArray(typeof(string));
 	}
 	
 	/// <summary>
@@ -183,30 +142,16 @@ public class BBConfigManager : MonoBehaviour
 			return false;
 		}
 		
-		BBCharacter character = BBGameController.instance.character;
-		if (character == null) {
-			return true;
-		}
-		return !character.carryingItem(itemID);
+		return !BBGameController.instance.character.carryingItem(itemID);
 	}
 	
 	public static void openReviewLink()
 	{
-		openLinkForKey("reviewLink");
+		Application.OpenURL(instance.stringForKey("reviewLink"));
 	}
 	
 	public static void openMoreBooksLink()
 	{
-		openLinkForKey("moreBooksLink");
-	}
-	
-	private static void openLinkForKey(string key)
-	{
-		string link = instance.stringForKey(key);
-		if (link == null) {
-			Debug.Log("NO LINK IN SETTINGS: " + key);
-			return;
-		}
-		Application.OpenURL(link);
+		Application.OpenURL(instance.stringForKey("moreBooksLink"));
 	}
 }

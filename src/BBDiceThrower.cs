@@ -142,13 +142,7 @@ public class BBDiceThrower : MonoBehaviour
 	
 	private void sendValues()
 	{
-		if(rollDelegate == null)
-		{
-			Debug.Log("dice rolled with no delegate");
-			return;
-		}
-		
-		rollDelegate.SendMessage(delegateMessage, new ArrayList(rolledValues), SendMessageOptions.DontRequireReceiver);
+		rollDelegate.SendMessage(delegateMessage, rolledValues, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	private int shownDice()
@@ -161,7 +155,7 @@ public class BBDiceThrower : MonoBehaviour
 	/// </summary>
 	private void cacheRestPositions()
 	{
-		if(restPositions != null && restPositions.Length == dice.Length) {
+		if(restPositions != null) {
 			return;
 		}
 		

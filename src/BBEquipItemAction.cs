@@ -16,15 +16,11 @@ public class BBEquipItemAction : MonoBehaviour
 	
 	/// <summary>
 	/// The chosen item while the character carries it; otherwise the best carried item of the
-	/// first equip type that has one. Null without a character.
+	/// first equip type that has one.
 	/// </summary>
 	public static BBInventoryItem equippedItem()
 	{
-		BBGameController controller = BBGameController.instance;
-		if (controller == null || controller.character == null) {
-			return null;
-		}
-		BBCharacter character = controller.character;
+		BBCharacter character = BBGameController.instance.character;
 		
 		BBInventoryItem choice = character.inventoryItem(equippedItemID);
 		if (choice != null && character.carryingItem(choice.name)) {
@@ -55,26 +51,17 @@ public class BBEquipItemAction : MonoBehaviour
 	public void setInventoryItem(BBInventoryItem newItem)
 	{
 		itemToEquip = newItem;
-		if (valueLabel != null) {
-			valueLabel.text = newItem.inventoryDescription();
-		}
-		if (inHandMarker != null) {
-			inHandMarker.gameObject.SetActive(false);
-		}
+		valueLabel.text = newItem.inventoryDescription();
+		inHandMarker.gameObject.SetActive(false);
 	}
 	
 	public void alreadyInHand()
 	{
-		if (inHandMarker != null) {
-			inHandMarker.gameObject.SetActive(true);
-		}
+		inHandMarker.gameObject.SetActive(true);
 	}
 	
 	public void OnClick()
 	{
-		if (itemToEquip == null) {
-			return;
-		}
 		equipItemWithID(itemToEquip.gameID);
 		// The weapon list observes this and redraws, marking the new weapon as in hand.
 		BBNotificationServer.instance.postNotification("BBItemWasUsedNotification");

@@ -24,8 +24,8 @@ public class BBFader : MonoBehaviour
 	public void startFadeIn(bool tellTarget)
 	{
 		fadeTo(0.0f, delegate() {
-			if(tellTarget && target != null && !string.IsNullOrEmpty(action)) {
-				target.SendMessage(action, SendMessageOptions.DontRequireReceiver);
+			if(tellTarget) {
+				target.SendMessage(action);
 			}
 		});
 	}

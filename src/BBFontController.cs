@@ -18,54 +18,30 @@ public class BBFontController : MonoBehaviour
 		get {
 			if (sharedInstance == null) {
 				sharedInstance = FindObjectOfType(typeof(BBFontController)) as BBFontController;
-				
-				// Nothing needs wiring, so a scene without one gets one.
-				if (sharedInstance == null) {
-					sharedInstance = new GameObject("BBFontController").AddComponent<BBFontController>();
-				}
 			}
 			
 			return sharedInstance;
 		}
 	}
 	
-	/// <summary>
-	/// A config without "font sets" has the one set "default".
-	/// </summary>
 	private string[] fontSets()
 	{
-		string[] sets = BBConfigManager.instance.stringArrayForKey("font sets");
-		
-		if (sets == null || sets.Length == 0)
-		{
-			sets = new string[] { "default" };
-		}
-		
-		return sets;
+		return BBConfigManager.instance.stringArrayForKey("font sets");
 	}
 	
 	/// <summary>
 	/// Wraps both ways, e.g. index -1 of 3 sets is set 2.
 	/// </summary>
-	private int wrappedIndex(int index)
-	{
-		int count = fontSets().Length;
-		return ((index % count) + count) % count;
-	}
-	
-	private int fontSetIndex()
-	{
-		return wrappedIndex(PlayerPrefs.GetInt(fontSetIndexPrefsKey, 0));
-	}
-	
 	public void incrementFontSetIndex(int step)
 	{
-		PlayerPrefs.SetInt(fontSetIndexPrefsKey, wrappedIndex(fontSetIndex() + step));
+		int count = fontSets().Length;
+		int index = PlayerPrefs.GetInt(fontSetIndexPrefsKey, 0) + step;
+		PlayerPrefs.SetInt(fontSetIndexPrefsKey, ((index % count) + count) % count);
 	}
 	
 	public string keyForTextFont()
 	{
-		return fontSets()[fontSetIndex()];
+		return fontSets()[PlayerPrefs.GetInt(fontSetIndexPrefsKey, 0)];
 	}
 	
 	public Font regularTextFont()
@@ -84,18 +60,11 @@ public class BBFontController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// A font missing from the config is named after its set and style, e.g. "default bold".
+	/// One Font object a name, as the engine loads a font asset once.
 	/// </summary>
 	private Font fontForStyle(string style)
 	{
-		string setKey = keyForTextFont();
-		string fontName = BBConfigManager.instance.stringForKey(setKey + " " + style + " font");
-		
-		if (fontName == null)
-		{
-			fontName = setKey + " " + style;
-		}
-		
+		string fontName = BBConfigManager.instance.stringForKey(keyForTextFont() + " " + style + " font");
 		Font font = fonts[fontName] as Font;
 		
 		if (font == null)

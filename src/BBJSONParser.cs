@@ -3,7 +3,6 @@ using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Text;
-using System.Text.Encodings.Web;
 using System.Text.Json;
 
 /// <summary>
@@ -13,19 +12,13 @@ using System.Text.Json;
 /// </summary>
 public class BBJSONParser
 {
-	static JsonReaderOptions readerOptions = new JsonReaderOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
-	
 	/// <summary>
-	/// Returns null for null, empty or broken text.
+	/// Returns null for empty or broken text.
 	/// </summary>
 	public static object JsonDecode(string json)
 	{
-		if (json == null || json.Trim().Length == 0) {
-			return null;
-		}
-		
 		try {
-			Utf8JsonReader reader = new Utf8JsonReader(Encoding.UTF8.GetBytes(json), readerOptions);
+			Utf8JsonReader reader = new Utf8JsonReader(Encoding.UTF8.GetBytes(json));
 			reader.Read();
 			return readValue(ref reader);
 		} catch (JsonException e) {
@@ -75,7 +68,7 @@ public class BBJSONParser
 	public static string JsonEncode(object json)
 	{
 		MemoryStream stream = new MemoryStream();
-		Utf8JsonWriter writer = new Utf8JsonWriter(stream, new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
+		Utf8JsonWriter writer = new Utf8JsonWriter(stream);
 		writeValue(writer, json);
 		writer.Flush();
 		return Encoding.UTF8.GetString(stream.ToArray());
@@ -102,12 +95,10 @@ public class BBJSONParser
 				writeValue(writer, item);
 			}
 			writer.WriteEndArray();
-		} else if (value is int || value is long || value is short || value is byte || value is uint || value is ulong || value is ushort || value is sbyte) {
+		} else if (value is int || value is long) {
 			writer.WriteNumberValue(Convert.ToInt64(value));
-		} else if (value is float || value is double || value is decimal) {
-			writer.WriteNumberValue(Convert.ToDouble(value));
 		} else {
-			writer.WriteStringValue(Convert.ToString(value, CultureInfo.InvariantCulture));
+			writer.WriteNumberValue(Convert.ToDouble(value));
 		}
 	}
 }

@@ -12,10 +12,6 @@ public class BBLayoutLinkManager : MonoBehaviour
 	public BBMasterLayout linkDelegate;
 	public float linkScaleFactor = 1;
 	
-	public string normalSpriteName = "linkButton";
-	public string pressedSpriteName = "linkButtonDown";
-	public string blockedSpriteName = "linkButtonBlocked";
-	
 	private List<BBLayoutImage> activeLinks = new List<BBLayoutImage>();
 	private List<BBLayoutImage> pool = new List<BBLayoutImage>();
 	
@@ -40,7 +36,6 @@ public class BBLayoutLinkManager : MonoBehaviour
 		
 		// Set here, not only in the button's Start, so the word pool never takes it back.
 		button.isWord = false;
-		button.name = "Link " + link.sectionID;
 		button.gameObject.SetActive(true);
 		
 		BBStoryLinkAction linkAction = button.GetComponent<BBStoryLinkAction>();
@@ -63,11 +58,11 @@ public class BBLayoutLinkManager : MonoBehaviour
 		
 		if (button.GetComponent<BBStoryLinkAction>().storyLink.isBlock())
 		{
-			button.adjustSprite(blockedSpriteName, blockedSpriteName);
+			button.adjustSprite("linkButtonBlocked", "linkButtonBlocked");
 		}
 		else
 		{
-			button.adjustSprite(normalSpriteName, pressedSpriteName);
+			button.adjustSprite("linkButton", "linkButtonDown");
 		}
 	}
 	

@@ -16,7 +16,6 @@ public class BBLinePool : MonoBehaviour
 	public GameObject placeholderPage;
 	
 	private List<BBMultiPassLayoutLine> pool = new List<BBMultiPassLayoutLine>();
-	private int lineCount = 0;
 	private static BBLinePool sharedInstance = null;
 	
 	public static BBLinePool instance {
@@ -47,8 +46,7 @@ public class BBLinePool : MonoBehaviour
 		}
 		else
 		{
-			GameObject lineObject = new GameObject("Line" + lineCount);
-			lineCount++;
+			GameObject lineObject = new GameObject("Line");
 			lineObject.transform.parent = transform;
 			lineObject.transform.localPosition = Vector3.zero;
 			line = lineObject.AddComponent<BBMultiPassLayoutLine>();

@@ -22,11 +22,8 @@ public class BBMutableSet
 		}
 	}
 	
-	/// <summary>
-	/// A copy, so callers may change it without changing the set.
-	/// </summary>
 	public ArrayList AllItems()
 	{
-		return new ArrayList(items);
+		return items;
 	}
 }

@@ -13,17 +13,10 @@ public class BBNotificationServer : MonoBehaviour
 	
 	private static BBNotificationServer sharedInstance = null;
 	
-	/// <summary>
-	/// Found in the scene on first use; made when the scene has none.
-	/// </summary>
 	public static BBNotificationServer instance {
 		get {
 			if (sharedInstance == null) {
 				sharedInstance = FindObjectOfType(typeof(BBNotificationServer)) as BBNotificationServer;
-				if (sharedInstance == null) {
-					GameObject serverObject = new GameObject("BBNotificationServer");
-					sharedInstance = serverObject.AddComponent<BBNotificationServer>();
-				}
 			}
 			return sharedInstance;
 		}
@@ -31,12 +24,6 @@ public class BBNotificationServer : MonoBehaviour
 	
 	void Awake()
 	{
-		// A scene's own server gives way to the one kept from an earlier scene.
-		if (sharedInstance != null && sharedInstance != this) {
-			Destroy(this);
-			return;
-		}
-		sharedInstance = this;
 		DontDestroyOnLoad(gameObject);
 	}
 	
@@ -78,9 +65,7 @@ public class BBNotificationServer : MonoBehaviour
 	/// </summary>
 	public void registerForLateLoad(GameObject lateLoader)
 	{
-		if (!lateLoaders.Contains(lateLoader)) {
-			lateLoaders.Add(lateLoader);
-		}
+		lateLoaders.Add(lateLoader);
 	}
 	
 	void Update()
@@ -90,7 +75,7 @@ public class BBNotificationServer : MonoBehaviour
 		}
 		
 		BBGameController controller = BBGameController.instance;
-		if (controller != null && controller.character == null) {
+		if (controller.character == null) {
 			controller.loadCharacter();
 		}
 		

@@ -19,11 +19,6 @@ public class BBOrientationController : MonoBehaviour
 		get {
 			if (sharedInstance == null) {
 				sharedInstance = FindObjectOfType(typeof(BBOrientationController)) as BBOrientationController;
-				
-				// Nothing needs wiring, so a scene without one gets one.
-				if (sharedInstance == null) {
-					sharedInstance = new GameObject("BBOrientationController").AddComponent<BBOrientationController>();
-				}
 			}
 			
 			return sharedInstance;

@@ -10,11 +10,7 @@ public class BBPopupLink : BBStoryLink {
 
 	public GameObject popupDelegate;
 
-	public BBPopupLink(Hashtable aRecord) : base(aRecord) {
-		if (gameID == null) {
-			gameID = "link:" + linkText();
-		}
-	}
+	public BBPopupLink(Hashtable aRecord) : base(aRecord) {}
 
 	public virtual bool isAvailable() {
 		return true;
@@ -25,12 +21,10 @@ public class BBPopupLink : BBStoryLink {
 		ArrayList choices = record["choices"] as ArrayList;
 		string cancel = record["cancel"] as string;
 
-		if (!isAvailable() || choices == null) {
-			string text = record["unavailableText"] as string;
-			string ok = record["okButton"] as string;
-			panel.setPopupContents(text == null ? record["text"] as string : text);
+		if (!isAvailable()) {
+			panel.setPopupContents(record["unavailableText"] as string);
 			panel.buttonCount = 1;
-			panel.setButtonLabel(0, ok == null ? "OK" : ok);
+			panel.setButtonLabel(0, record["okButton"] as string);
 			panel.setButtonAction(0, "popupDismissed", popupDelegate);
 			panel.showPopup();
 			return;
@@ -99,9 +93,7 @@ public class BBRiddleLink : BBPopupLink {
 	public BBRiddleLink(Hashtable aRecord) : base(aRecord) {}
 
 	protected override void choose(int index) {
-		string answer = string.Empty + record["answer"];
-		bool right = (answer == choiceText(index)) || (answer == string.Empty + (index + 1));
-		pickupLinkItem(right ? "WIN" : "LOSE");
+		pickupLinkItem(choiceText(index) == record["answer"] as string ? "WIN" : "LOSE");
 	}
 }
 
@@ -140,8 +132,7 @@ public class BBTradeLink : BBItemLink {
 	}
 
 	protected override void choose(int index) {
-		int getQty = (record["getQty"] == null) ? 1 : BBSystemHelper.intFromHashObject(record["getQty"]);
-		character().pickupItemWithID(record["getID"] as string, getQty);
+		character().pickupItemWithID(record["getID"] as string, BBSystemHelper.intFromHashObject(record["getQty"]));
 		base.choose(index);
 	}
 }

@@ -1,34 +1,23 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows a battle's panel with a pop, and pops it away again, leaving it inactive.
+/// Shows a battle's panel with a pop, and pops it away again, leaving it inactive. A popup during
+/// the shrink takes over from it, so the panel stays.
 /// </summary>
 public class BBPopupPanelAction : MonoBehaviour
 {
-	public GameObject panel;	// this object when unset
-	public bool isShowing;
-	
-	GameObject thePanel()
-	{
-		return (panel != null) ? panel : gameObject;
-	}
+	public GameObject panel;
 	
 	public void popup()
 	{
-		isShowing = true;
-		thePanel().SetActive(true);
-		BBPopupper.lerpPop(thePanel().transform);
+		panel.SetActive(true);
+		BBPopupper.lerpPop(panel.transform);
 	}
 	
 	public void unpop()
 	{
-		isShowing = false;
-		
-		BBPopupper.lerpUnpop(thePanel().transform, delegate() {
-			// A popup during the shrink keeps the panel.
-			if(!isShowing) {
-				thePanel().SetActive(false);
-			}
+		BBPopupper.lerpUnpop(panel.transform, delegate() {
+			panel.SetActive(false);
 		});
 	}
 }

@@ -11,15 +11,12 @@ public class BBResourceLoader
 	public static string placeholderName = "placeholder";
 	
 	private static Hashtable sharedTextures = new Hashtable();	// image name -> Texture
-	private static Hashtable requestedImages = new Hashtable();	// Material -> image name last asked for
 	
 	public static void findFullRezImage(MonoBehaviour owner, string imageName, Material material, float delay)
 	{
-		requestedImages[material] = imageName;
-		
 		if(delay <= 0.0f)
 		{
-			loadImage(imageName, material);
+			material.mainTexture = textureNamed(fullRezDirectory + imageName);
 			return;
 		}
 		
@@ -38,26 +35,7 @@ public class BBResourceLoader
 	private static IEnumerator loadAfterDelay(string imageName, Material material, float delay)
 	{
 		yield return new WaitForSeconds(delay);
-		
-		// A later request for the same material wins over this one.
-		if((string)requestedImages[material] == imageName)
-		{
-			loadImage(imageName, material);
-		}
-	}
-	
-	private static void loadImage(string imageName, Material material)
-	{
-		Texture texture = textureNamed(fullRezDirectory + imageName);
-		
-		if(texture == null)
-		{
-			Debug.Log("cannot find full rez image " + imageName);
-			texture = textureNamed(placeholderName);
-		}
-		
-		requestedImages.Remove(material);
-		material.mainTexture = texture;
+		material.mainTexture = textureNamed(fullRezDirectory + imageName);
 	}
 	
 	private static Texture textureNamed(string path)

@@ -14,9 +14,6 @@ public class BBRollLink : BBStoryLink {
 	public BBRollLink(Hashtable aRecord) : base(aRecord) {
 		type = BBLinkType.ROLL;
 		dice = (record["dice"] == null) ? 2 : BBSystemHelper.intFromHashObject(record["dice"]);
-		if (gameID == null) {
-			gameID = "link:" + linkText();
-		}
 	}
 
 	public virtual bool isSimpleRoll() {
@@ -51,19 +48,11 @@ public class BBRollLink : BBStoryLink {
 
 	public string simpleRollPopupContent() {
 		string template = BBConfigManager.instance.stringForKey("roll popup template");
-		if (template == null) {
-			template = "You rolled <total> against <target>.";
-		}
-		string outcome = record[won ? "winText" : "loseText"] as string;
-		if (outcome == null) {
-			outcome = won ? "WIN" : "LOSE";
-		}
-		return template.Replace("<total>", string.Empty + total).Replace("<target>", string.Empty + target()) + " " + outcome;
+		return template.Replace("<total>", string.Empty + total).Replace("<target>", string.Empty + target()) + " " + record[won ? "winText" : "loseText"];
 	}
 
 	public string simpleRollPopupOkButton() {
-		string ok = BBConfigManager.instance.stringForKey("roll popup ok");
-		return (ok == null) ? "OK" : ok;
+		return BBConfigManager.instance.stringForKey("roll popup ok");
 	}
 }
 
@@ -113,11 +102,9 @@ public class BBDifficultyLink : BBRollLink {
 
 	public override int target() {
 		Hashtable targets = record["targets"] as Hashtable;
-		if (targets != null) {
-			foreach (string level in targets.Keys) {
-				if (character().carryingItem("DifficultyLevel" + level)) {
-					return BBSystemHelper.intFromHashObject(targets[level]);
-				}
+		foreach (string level in targets.Keys) {
+			if (character().carryingItem("DifficultyLevel" + level)) {
+				return BBSystemHelper.intFromHashObject(targets[level]);
 			}
 		}
 		return base.target();

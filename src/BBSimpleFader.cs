@@ -11,24 +11,18 @@ public class BBSimpleFader : BBFader
 	public void fadeWithActions(System.Action atDark, System.Action atEnd)
 	{
 		fadeTo(1.0f, delegate() {
-			if(atDark != null) {
-				atDark();
-			}
+			atDark();
 			fadeTo(0.0f, atEnd);
 		});
 	}
 	
 	public void turnOnCamera()
 	{
-		if(fadeCamera != null) {
-			fadeCamera.enabled = true;
-		}
+		fadeCamera.enabled = true;
 	}
 	
 	public void turnOffCamera()
 	{
-		if(fadeCamera != null) {
-			fadeCamera.enabled = false;
-		}
+		fadeCamera.enabled = false;
 	}
 }

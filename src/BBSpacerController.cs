@@ -6,8 +6,6 @@ using UnityEngine;
 /// </summary>
 public class BBSpacerController : MonoBehaviour
 {
-	public int sectionID;
-	
 	private static BBSpacerController sharedInstance = null;
 	
 	public static BBSpacerController instance {
@@ -25,12 +23,10 @@ public class BBSpacerController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Hides every spacer under the controller; sectionID is the section the layout starts on.
+	/// Hides every spacer under the controller, whatever section the layout starts on.
 	/// </summary>
-	public void clearSpacers(int newSectionID)
+	public void clearSpacers(int sectionID)
 	{
-		sectionID = newSectionID;
-		
 		foreach (BBUISpacer spacer in GetComponentsInChildren<BBUISpacer>(true))
 		{
 			spacer.gameObject.SetActive(false);

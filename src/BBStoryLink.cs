@@ -8,7 +8,7 @@ using UnityEngine;
  * Every link:
  *   "link"       words shown in the text; the last word carries the button.
  *   "sectionID"  target section, string or number (plain links go there; 0 or absent for rolls).
- *   "gameID"     ID of the link's result items (roll, combat and popup kinds; default "link:" + words).
+ *   "gameID"     ID of the link's result items (roll, combat and popup kinds).
  *
  * Done links: a link that picked up its result carries the item <gameID> (type "roll") and is
  * blocked from then on. Its result item is <gameID><result> (type "roll"), e.g. "trollWIN",
@@ -30,12 +30,13 @@ using UnityEngine;
  *                    up WIN or LOSE (or 1 for the mini-games).
  *
  * Popup kinds (BBPopupLink.cs): "text" (popup message), "choices" (button labels, at most 4),
- * "cancel" (optional extra button that just closes), "unavailableText", "okButton".
+ * "cancel" (optional extra button that just closes), "unavailableText" and "okButton" (the
+ * popup of an itemLink or trade that is not available).
  *   inputLink   picking choice n (from 1) picks up <gameID>n; with "inputID" the chosen words are also
  *               kept as the name of item inputID (type inputID; "playerName" is the player's name).
- *   riddle      "answer" (the right choice's words or number): WIN or LOSE.
+ *   riddle      "answer" (the right choice's words): WIN or LOSE.
  *   itemLink    "itemID", "qty" (default 1), "consume" (bool): offered when carried, WIN.
- *   trade       as itemLink (always consumed) plus "getID", "getQty" (default 1), WIN.
+ *   trade       as itemLink (always consumed) plus "getID", "getQty", WIN.
  */
 
 public enum BBLinkType { LINK, ROLL, STAT, SKILL, COMBAT, TRADE }
@@ -79,9 +80,6 @@ public class BBStoryLink {
 	/// 2 mapped to 17 reads "Turn to 17").
 	/// </summary>
 	public void setDisplaySectionWithMap(Hashtable sectionMap) {
-		if (sectionMap == null) {
-			return;
-		}
 		string displayID = sectionMap[string.Empty + sectionID] as string;
 		if (displayID == null) {
 			return;

@@ -10,27 +10,11 @@ using UnityEngine;
 public class BBSystemHelper
 {
 	/// <summary>
-	/// Null or anything unreadable gives 0; doubles and numeric text are cut to whole numbers.
+	/// Null gives 0; doubles and numeric text are cut to whole numbers.
 	/// </summary>
 	public static int intFromHashObject(object hashObject)
 	{
-		if (hashObject == null) {
-			return 0;
-		}
-		if (hashObject is int) {
-			return (int)hashObject;
-		}
-		if (hashObject is string) {
-			double parsed;
-			if (double.TryParse((string)hashObject, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed)) {
-				return (int)parsed;
-			}
-			return 0;
-		}
-		if (hashObject is IConvertible && !(hashObject is bool)) {
-			return (int)Convert.ToDouble(hashObject, CultureInfo.InvariantCulture);
-		}
-		return 0;
+		return (int)Convert.ToDouble(hashObject, CultureInfo.InvariantCulture);
 	}
 	
 	/// <summary>
@@ -61,10 +45,6 @@ public class BBSystemHelper
 	
 	public static void debugHashtable(Hashtable table)
 	{
-		if (table == null) {
-			Debug.Log("hashtable: null");
-			return;
-		}
 		foreach (DictionaryEntry entry in table) {
 			Debug.Log("hashtable: " + entry.Key + " = " + entry.Value);
 		}

@@ -5,14 +5,9 @@ using UnityEngine;
 /// </summary>
 public class BBUILabelContent : MonoBehaviour
 {
-	public UILabel label;	// the label on this object when unset
-	
 	public void setLabelContent(string content)
 	{
-		if(label == null) {
-			label = GetComponent<UILabel>();
-		}
-		
+		UILabel label = GetComponent<UILabel>();
 		label.text = content;
 		label.MarkAsChanged();
 	}

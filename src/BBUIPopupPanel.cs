@@ -33,11 +33,6 @@ public class BBUIPopupPanel : MonoBehaviour
 		}
 	}
 	
-	void Awake()
-	{
-		sharedInstance = this;
-	}
-	
 	public void setPopupContents(string contents)
 	{
 		contentLabel.text = contents;
@@ -69,30 +64,15 @@ public class BBUIPopupPanel : MonoBehaviour
 		BBPopupper.lerpPop(window.transform);
 	}
 	
-	public void hidePopup()
-	{
-		isShowing = false;
-		window.SetActive(false);
-	}
-	
 	void buttonPressed(int buttonTag)
 	{
-		if(!isShowing || buttonTag >= buttonCount)
-		{
-			return;
-		}
-		
 		// Closed first, so an action can open the next popup.
-		hidePopup();
+		isShowing = false;
+		window.SetActive(false);
 		
-		string action = buttonActions[buttonTag];
-		GameObject target = buttonTargets[buttonTag];
-		
-		if(action == null || action == "nop" || target == null)
+		if(buttonActions[buttonTag] != "nop")
 		{
-			return;
+			buttonTargets[buttonTag].SendMessage(buttonActions[buttonTag]);
 		}
-		
-		target.SendMessage(action);
 	}
 }

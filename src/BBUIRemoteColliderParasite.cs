@@ -1,16 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Lends this object's collider to another object: touches on it are passed to the host.
+/// Marks an object that lends its collider to another; BBInlineImage looks for it on its object.
 /// </summary>
 public class BBUIRemoteColliderParasite : MonoBehaviour
 {
-	public GameObject host;
-	
-	void doTouchUp()
-	{
-		if(host != null) {
-			host.SendMessage("doTouchUp", SendMessageOptions.DontRequireReceiver);
-		}
-	}
 }

@@ -5,11 +5,8 @@ using UnityEngine;
 /// </summary>
 public class GACombatController : MonoBehaviour
 {
-	public bool optionsShowing;
-	
 	public void combatOptionsDidClose()
 	{
-		optionsShowing = false;
 		Debug.Log("combat options closed");
 	}
 }

@@ -3,18 +3,13 @@ using UnityEngine;
 
 public static class NGUITools
 {
-	/// An instance of the prefab under parent, at local position zero and local scale one, on the
-	/// parent's layer.
+	/// An instance of the prefab under parent, at local position zero and local scale one.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
 		GameObject child = (GameObject)Object.Instantiate(prefab);
-		if(parent != null)
-		{
-			child.transform.parent = parent.transform;
-			child.transform.localPosition = Vector3.zero;
-			child.transform.localScale = Vector3.one;
-			child.layer = parent.layer;
-		}
+		child.transform.parent = parent.transform;
+		child.transform.localPosition = Vector3.zero;
+		child.transform.localScale = Vector3.one;
 		return child;
 	}
 }

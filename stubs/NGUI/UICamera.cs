@@ -38,28 +38,4 @@ public class UICamera : MonoBehaviour
 			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 	}
-
-	/// A tap at position: press and release without moving.
-	public static void Tap(GameObject target, Vector2 position)
-	{
-		Press(target, position);
-		Release(target, position);
-	}
-
-	/// A tap in the middle of the screen.
-	public static void Tap(GameObject target)
-	{
-		Tap(target, new Vector2(Screen.width / 2, Screen.height / 2));
-	}
-
-	/// A drag from start by delta, moving in equal steps, then lifting at the end.
-	public static void Drag(GameObject target, Vector2 start, Vector2 delta, int steps = 4)
-	{
-		Press(target, start);
-		for(int i = 1; i <= steps; i++)
-		{
-			Move(target, start + delta * ((float)i / steps));
-		}
-		Release(target, start + delta);
-	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the UI toolkit (NGUI): a button that shows one of its sprites on its target sprite.
+// Stand-in for the UI toolkit (NGUI): a button's sprite names; its target sprite is what shows.
 using UnityEngine;
 
 public class UIImageButton : MonoBehaviour
@@ -7,12 +7,4 @@ public class UIImageButton : MonoBehaviour
 	public string normalSprite;
 	public string hoverSprite;
 	public string pressedSprite;
-
-	void OnPress(bool pressed)
-	{
-		if(target != null)
-		{
-			target.spriteName = pressed ? pressedSprite : normalSprite;
-		}
-	}
 }

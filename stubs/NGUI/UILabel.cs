@@ -5,11 +5,7 @@ public class UILabel : MonoBehaviour
 {
 	public string text = "";
 	public Color color = Color.white;
-	/// Times the label was told to rebuild its geometry (the toolkit redraws it on the next frame).
-	public int changeCount;
 
-	public void MarkAsChanged()
-	{
-		changeCount++;
-	}
+	/// Nothing is drawn, so there is no geometry to rebuild.
+	public void MarkAsChanged() { }
 }

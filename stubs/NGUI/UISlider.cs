@@ -5,7 +5,7 @@ public class UISlider : MonoBehaviour
 {
 	public float sliderValue = 1;
 	/// How many screen pixels a drag crosses from 0 to 1.
-	public float fullSize = 200;
+	const float fullSize = 200;
 	float reportedValue = float.NaN;
 
 	/// Clamps the value and, when it differs from the last one reported, sends

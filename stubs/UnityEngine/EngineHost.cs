@@ -13,27 +13,26 @@ namespace UnityEngine
 		public static float frameTime = 1f / 30f;
 		/// When true, exceptions thrown by game scripts propagate to the host; otherwise they are logged, as the engine does.
 		public static bool throwExceptions;
-		/// Exceptions thrown by game scripts so far (logged ones included).
-		public static readonly List<Exception> exceptions = new List<Exception>();
 
 		internal class Pending { public MonoBehaviour owner; public string method; public float due; }
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Pending> invokes = new List<Pending>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<(Object obj, float due)> destroys = new List<(Object, float)>();
-		internal static int prefabDepth, buildDepth;
+		internal static readonly List<Object> destroys = new List<Object>();
+		internal static int prefabDepth;
+		internal static bool building;
 		static bool inFrame;
 		static object pendingLevel;
 
 		/// Makes a prefab: an object tree outside the scene (no Awake, Update or Find) that Instantiate copies.
 		/// Objects created inside build (children included) belong to the prefab.
-		public static GameObject Prefab(string name, Action<GameObject> build = null)
+		public static GameObject Prefab(string name, Action<GameObject> build)
 		{
 			prefabDepth++;
 			try
 			{
 				GameObject g = new GameObject(name);
-				build?.Invoke(g);
+				build(g);
 				return g;
 			}
 			finally { prefabDepth--; }
@@ -43,14 +42,13 @@ namespace UnityEngine
 		/// builder can add components and then set their fields before they wake.
 		public static void Build(Action build)
 		{
-			buildDepth++;
+			building = true;
 			try { build(); }
-			finally { buildDepth--; }
-			if (buildDepth == 0)
-				foreach (GameObject g in LiveObjects().Where(g => g.transform.parent == null)) Lifecycle.Refresh(g);
+			finally { building = false; }
+			foreach (GameObject g in LiveObjects().Where(g => g.transform.parent == null)) Lifecycle.Refresh(g);
 		}
 
-		/// Runs one frame: Start, Update, Invoke, coroutines, LateUpdate, then destroys and a level load.
+		/// Runs one frame: Start, Update, Invoke, coroutines, then destroys and a level load.
 		public static void Step()
 		{
 			Time.deltaTime = frameTime;
@@ -60,35 +58,25 @@ namespace UnityEngine
 			inFrame = true;
 			try
 			{
-				List<Behaviour> behaviours = LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Behaviour>().ToList();
-				foreach (MonoBehaviour b in behaviours.OfType<MonoBehaviour>())
-					if (b.live && !b.started) { b.started = true; Messages.Call(b, "Start", null, false); }
-				Each(behaviours, "Update");
+				List<MonoBehaviour> behaviours = LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+				foreach (MonoBehaviour b in behaviours)
+					if (b.live && !b.started) { b.started = true; Messages.Call(b, "Start", null); }
+				foreach (MonoBehaviour b in behaviours)
+					if (b.live && b.started) Messages.Call(b, "Update", null);
 				foreach (Pending p in invokes.Where(p => p.due <= Time.time + 0.0001f).OrderBy(p => p.due).ToList())
 				{
 					invokes.Remove(p);
-					if (p.owner == null) continue;
-					if (!Messages.Call(p.owner, p.method, null, false)) Debug.LogError("Trying to Invoke method: " + p.owner.GetType().Name + "." + p.method + " couldn't be called.");
+					Messages.Call(p.owner, p.method, null);
 				}
 				foreach (Coroutine c in coroutines.ToList())
 					if (c.Ready()) c.Run();
 				coroutines.RemoveAll(c => c.done);
-				Each(behaviours, "LateUpdate");
 			}
 			finally { inFrame = false; }
-			foreach (var d in destroys.Where(d => d.due <= Time.time + 0.0001f).ToList())
-			{
-				destroys.Remove(d);
-				DestroyNow(d.obj);
-			}
+			foreach (Object obj in destroys.ToList()) DestroyNow(obj);
+			destroys.Clear();
 			if (pendingLevel != null) { object level = pendingLevel; pendingLevel = null; Application.Load(level); }
 			Input.EndFrame();
-		}
-
-		static void Each(List<Behaviour> behaviours, string message)
-		{
-			foreach (MonoBehaviour b in behaviours.OfType<MonoBehaviour>())
-				if (b.live && b.started && !b.destroyed && b.enabledFlag && b.gameObject.activeInHierarchy) Messages.Call(b, message, null, false);
 		}
 
 		/// Runs frames until the given game time has passed.
@@ -106,13 +94,9 @@ namespace UnityEngine
 		/// Destroys every object and forgets scenes' live state, time, invokes and coroutines (for tests).
 		public static void Reset()
 		{
-			bool rethrow = throwExceptions;
-			throwExceptions = false;
-			try { foreach (GameObject g in objects.ToList()) DestroyNow(g); }
-			finally { throwExceptions = rethrow; }
-			objects.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear();
+			foreach (GameObject g in objects.ToList()) DestroyNow(g);
+			invokes.Clear(); coroutines.Clear(); destroys.Clear();
 			pendingLevel = null;
-			exceptions.Clear();
 			Time.time = Time.deltaTime = 0; Time.frameCount = 0; Time.levelLoadTime = 0;
 			Application.loadedLevel = 0; Application.loadedLevelName = "";
 			PlayerPrefs.Forget();
@@ -124,28 +108,12 @@ namespace UnityEngine
 			foreach (GameObject g in LiveObjects()) Messages.Send(g, message, arg);
 		}
 
-		internal static IEnumerable<GameObject> LiveObjects() => objects.Where(g => !g.destroyed).ToList();
-		internal static void Register(GameObject g) => objects.Add(g);
-		internal static void MakeAsset(GameObject g)
-		{
-			g.asset = true;
-			objects.Remove(g);
-			foreach (Transform child in g.transform.children) MakeAsset(child.gameObject);
-		}
+		internal static List<GameObject> LiveObjects() => objects.ToList();
 
 		internal static void Report(Exception e)
 		{
-			bool seen = exceptions.Contains(e);
-			if (!seen) exceptions.Add(e);
 			if (throwExceptions) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
-			if (!seen) Console.Error.WriteLine("Exception: " + e);
-		}
-
-		internal static void ScheduleDestroy(Object obj, float delay)
-		{
-			if (obj == null) return;
-			if (!inFrame && delay <= 0) DestroyNow(obj);
-			else destroys.Add((obj, Time.time + delay));
+			Console.Error.WriteLine("Exception: " + e);
 		}
 
 		internal static void DestroyNow(Object obj)
@@ -154,23 +122,26 @@ namespace UnityEngine
 			if (obj is GameObject g)
 			{
 				foreach (Transform child in g.transform.children.ToList()) DestroyNow(child.gameObject);
-				foreach (Component c in g.components.ToList()) DestroyComponent(c);
+				foreach (Component c in g.components) DestroyComponent(c);
 				g.transform.parent?.children.Remove(g.transform);
 				g.destroyed = true;
 				objects.Remove(g);
 			}
-			else if (obj is Component c && !(c is Transform)) { DestroyComponent(c); c.gameObject.components.Remove(c); }
-			else if (!(obj is Component)) obj.destroyed = true;
+			else
+			{
+				Component c = (Component)obj;
+				DestroyComponent(c);
+				c.gameObject.components.Remove(c);
+			}
 		}
 
 		static void DestroyComponent(Component c)
 		{
-			if (c is Behaviour b && b is MonoBehaviour mb)
+			if (c is MonoBehaviour mb)
 			{
-				if (b.live) { b.live = false; Messages.Call(mb, "OnDisable", null, false); }
-				if (b.awoken) Messages.Call(mb, "OnDestroy", null, false);
-				mb.StopAllCoroutines();
-				mb.CancelInvoke();
+				mb.live = false;
+				mb.StopCoroutines();
+				invokes.RemoveAll(p => p.owner == mb);
 			}
 			c.destroyed = true;
 		}
@@ -185,7 +156,7 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static int frameCount { get; internal set; }
+		internal static int frameCount;
 		internal static float levelLoadTime;
 		/// Game time: the stand-in has no wall clock.
 		public static float realtimeSinceStartup => time;
@@ -205,7 +176,7 @@ namespace UnityEngine
 		public static string persistentDataPath
 		{
 			get { Directory.CreateDirectory(dataPath); return dataPath; }
-			set { dataPath = value; PlayerPrefs.Forget(); }
+			set { dataPath = value; }
 		}
 
 		/// Host: registers a scene; build makes its objects when the level loads.
@@ -220,8 +191,7 @@ namespace UnityEngine
 
 		internal static void Load(object level)
 		{
-			var scene = scenes.FirstOrDefault(s => level is int i ? s.index == i : s.name == (string)level);
-			if (scene.build == null) { Debug.LogError("Level '" + level + "' couldn't be loaded because it has not been added to the build settings."); return; }
+			var scene = scenes.First(s => level is int i ? s.index == i : s.name == (string)level);
 			foreach (GameObject g in EngineHost.LiveObjects())
 				if (g.transform.parent == null && !g.keepOnLoad) EngineHost.DestroyNow(g);
 			loadedLevel = scene.index;

@@ -3,6 +3,4 @@ using UnityEngine;
 
 public class ImageEffectBase : MonoBehaviour
 {
-	/// The material the effect would draw with.
-	public Material material = new Material();
 }

@@ -6,10 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	/// Marks a non-public field that Instantiate copies from the prefab, as the engine serializes it.
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
-
 	public class Object
 	{
 		internal bool destroyed;
@@ -25,21 +21,14 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !IsNull(o);
-		public override bool Equals(object o) => o is Object other ? this == other : (o == null && destroyed);
-		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-		public override string ToString() => name + " (" + GetType().Name + ")";
 
-		public static Object Instantiate(Object original) => Cloner.Clone(original);
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
+		/// Copies a GameObject tree (Cloner).
+		public static Object Instantiate(GameObject original) => Cloner.Clone(original);
 
-		public static void Destroy(Object obj) => EngineHost.ScheduleDestroy(obj, 0);
-		public static void Destroy(Object obj, float delay) => EngineHost.ScheduleDestroy(obj, delay);
+		/// Destroys at the end of the frame.
+		public static void Destroy(Object obj) => EngineHost.destroys.Add(obj);
 		public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
-		public static void DontDestroyOnLoad(Object obj)
-		{
-			GameObject g = obj is GameObject go ? go : (obj as Component)?.gameObject;
-			if (g != null) g.transform.root.gameObject.keepOnLoad = true;
-		}
+		public static void DontDestroyOnLoad(GameObject target) => target.keepOnLoad = true;
 
 		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
@@ -61,77 +50,46 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool activeSelfFlag = true, asset, keepOnLoad;
+		internal bool asset, keepOnLoad;
 		public string tag = "Untagged";
-		public int layer;
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] componentTypes)
+		public GameObject(string name)
 		{
 			this.name = name;
 			asset = EngineHost.prefabDepth > 0;
 			transform = new Transform();
 			transform.gameObject = this;
 			components.Add(transform);
-			if (!asset) EngineHost.Register(this);
-			foreach (Type t in componentTypes) AddComponent(t);
+			if (!asset) EngineHost.objects.Add(this);
 		}
 
-		public GameObject gameObject => this;
-		public bool activeSelf => activeSelfFlag;
-		public bool activeInHierarchy => activeSelfFlag && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public bool activeSelf { get; internal set; } = true;
+		public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		public void SetActive(bool value)
 		{
-			if (activeSelfFlag == value) return;
-			activeSelfFlag = value;
+			if (activeSelf == value) return;
+			activeSelf = value;
 			Lifecycle.Refresh(this);
 		}
-		public void SetActiveRecursively(bool value)
-		{
-			activeSelfFlag = value;
-			foreach (Transform child in transform.children.ToList()) child.gameObject.SetActiveRecursively(value);
-			Lifecycle.Refresh(this);
-		}
-		public bool CompareTag(string t) => tag == t;
 
-		public Component AddComponent(Type type)
+		public T AddComponent<T>() where T : Component
 		{
-			Component c = (Component)Activator.CreateInstance(type);
+			T c = Activator.CreateInstance<T>();
 			c.gameObject = this;
 			components.Add(c);
 			if (c is TextMesh && GetComponent<Renderer>() == null) AddComponent<Renderer>();
 			Lifecycle.Refresh(this, c);
 			return c;
 		}
-		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public Component GetComponent(string typeName) => components.FirstOrDefault(c => c.GetType().Name == typeName && !c.destroyed);
-		public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
-		public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
-		public Component GetComponentInChildren(Type type) => GetComponentsInChildren(type, false).FirstOrDefault();
-		public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		internal T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
-			List<Component> found = new List<Component>();
-			CollectInChildren(type, includeInactive, found);
-			return found.ToArray();
+			if (!includeInactive && !activeInHierarchy) return new T[0];
+			return components.OfType<T>().Concat(transform.children.SelectMany(child => child.gameObject.GetComponentsInChildren<T>(includeInactive))).ToArray();
 		}
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-		void CollectInChildren(Type type, bool includeInactive, List<Component> found)
-		{
-			if (!includeInactive && !activeInHierarchy) return;
-			found.AddRange(GetComponents(type));
-			foreach (Transform child in transform.children) child.gameObject.CollectInChildren(type, includeInactive, found);
-		}
-
-		public Renderer renderer => GetComponent<Renderer>();
-		public AudioSource audio => GetComponent<AudioSource>();
-		public Collider collider => GetComponent<Collider>();
-		public Camera camera => GetComponent<Camera>();
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
@@ -141,38 +99,23 @@ namespace UnityEngine
 			if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
 		}
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{
-			if (!Broadcast(methodName, value) && options == SendMessageOptions.RequireReceiver)
+			if (!Broadcast(methodName) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver! (" + name + ")");
 		}
-		bool Broadcast(string methodName, object value)
+		bool Broadcast(string methodName)
 		{
-			bool received = Messages.Send(this, methodName, value);
+			bool received = Messages.Send(this, methodName, null);
 			foreach (Transform child in transform.children.ToList())
-				received |= child.gameObject.Broadcast(methodName, value);
+				received |= child.gameObject.Broadcast(methodName);
 			return received;
 		}
 
-		public static GameObject Find(string name)
-		{
-			string[] parts = name.TrimStart('/').Split('/');
-			foreach (GameObject g in EngineHost.LiveObjects())
-			{
-				if (g.name != parts[0] || !g.activeInHierarchy) continue;
-				if (parts.Length == 1) return g;
-				Transform t = g.transform.Find(string.Join("/", parts.Skip(1)));
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-			}
-			return null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag) =>
-			EngineHost.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+		public Renderer renderer => GetComponent<Renderer>();
+
+		public static GameObject Find(string name) => EngineHost.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		public static GameObject FindGameObjectWithTag(string tag) => EngineHost.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 	}
 
 	public class Component : Object
@@ -180,30 +123,17 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public Renderer renderer => gameObject.renderer;
-		public AudioSource audio => gameObject.audio;
-		public Collider collider => gameObject.collider;
-		public Camera camera => gameObject.camera;
-		public bool CompareTag(string t) => gameObject.tag == t;
+		public Renderer renderer => GetComponent<Renderer>();
+		public AudioSource audio => GetComponent<AudioSource>();
+		public Collider collider => GetComponent<Collider>();
+		public Camera camera => GetComponent<Camera>();
 
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(string typeName) => gameObject.GetComponent(typeName);
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-		public Component GetComponentInChildren(Type type) => gameObject.GetComponentInChildren(type);
-		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => gameObject.GetComponentsInChildren(type, includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
-		public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName) => gameObject.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object value) => gameObject.BroadcastMessage(methodName, value);
 		public void BroadcastMessage(string methodName, SendMessageOptions options) => gameObject.BroadcastMessage(methodName, options);
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) => gameObject.BroadcastMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component
@@ -213,9 +143,8 @@ namespace UnityEngine
 		public bool enabled
 		{
 			get { return enabledFlag; }
-			set { if (enabledFlag == value) return; enabledFlag = value; if (gameObject != null) Lifecycle.Refresh(gameObject, this); }
+			set { if (enabledFlag == value) return; enabledFlag = value; Lifecycle.Refresh(gameObject, this); }
 		}
-		public bool isActiveAndEnabled => enabledFlag && gameObject.activeInHierarchy;
 	}
 
 	public class Transform : Component, IEnumerable
@@ -225,7 +154,6 @@ namespace UnityEngine
 		public Vector3 localPosition, localScale = Vector3.one, localEulerAngles;
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
-		public void SetParent(Transform newParent) => SetParent(newParent, true);
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (newParent == parentTransform) return;
@@ -237,12 +165,10 @@ namespace UnityEngine
 			{
 				position = world;
 				Vector3 ps = newParent == null ? Vector3.one : newParent.lossyScale;
-				localScale = new Vector3(Div(worldScale.x, ps.x, localScale.x), Div(worldScale.y, ps.y, localScale.y), Div(worldScale.z, ps.z, localScale.z));
+				localScale = new Vector3(worldScale.x / ps.x, worldScale.y / ps.y, worldScale.z / ps.z);
 			}
-			if (newParent != null && newParent.gameObject.asset && !gameObject.asset) EngineHost.MakeAsset(gameObject);
 			Lifecycle.Refresh(gameObject);
 		}
-		static float Div(float a, float b, float fallback) => b == 0 ? fallback : a / b;
 
 		public Vector3 lossyScale
 		{
@@ -257,32 +183,21 @@ namespace UnityEngine
 		public Vector3 position
 		{
 			get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
-			set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+			set
+			{
+				if (parentTransform == null) { localPosition = value; return; }
+				Vector3 s = parentTransform.lossyScale, d = value - parentTransform.position;
+				localPosition = new Vector3(d.x / s.x, d.y / s.y, d.z / s.z);
+			}
 		}
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 s = lossyScale;
 			return position + new Vector3(p.x * s.x, p.y * s.y, p.z * s.z);
 		}
-		public Vector3 InverseTransformPoint(Vector3 p)
-		{
-			Vector3 s = lossyScale, d = p - position;
-			return new Vector3(Div(d.x, s.x, 0), Div(d.y, s.y, 0), Div(d.z, s.z, 0));
-		}
 
-		public Transform root => parentTransform == null ? this : parentTransform.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public Transform Find(string path)
-		{
-			Transform t = this;
-			foreach (string part in path.Split('/'))
-			{
-				t = t.children.FirstOrDefault(c => c.name == part);
-				if (t == null) return null;
-			}
-			return t;
-		}
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 	}
 }
