@@ -4,31 +4,10 @@ using System.Collections;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Played;
 
 public class JobTests1
 {
-	string data;
-
-	/// A clean engine running the example on a fresh data folder (or the given one, to continue).
-	void Boot(string folder = null, int width = 768, int height = 1024)
-	{
-		EngineHost.Reset();
-		EngineHost.throwExceptions = true;
-		data = folder ?? Path.Combine(Path.GetTempPath(), "j1-" + Guid.NewGuid().ToString("N"));
-		Player.Boot(width, height, data);
-	}
-
-	/// Runs typed commands; gives what they printed, standard output (urls, metrics) included.
-	static string Run(params string[] commands)
-	{
-		StringWriter output = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut(output);
-		try { foreach (string command in commands) Player.Execute(command, output); }
-		finally { Console.SetOut(console); }
-		return output.ToString();
-	}
-
 	/// From the main menu through the first section to the hall (section 2).
 	static readonly string[] toHall = { "tap NewGameButton", "swipe left", "swipe left", "swipe left", "link 1" };
 

@@ -5,31 +5,10 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Played;
 
 public class JobTests2
 {
-	string data;
-
-	/// A clean engine running the example on a fresh data folder (or the given one, to continue).
-	void Boot(string folder = null, int width = 768, int height = 1024)
-	{
-		EngineHost.Reset();
-		EngineHost.throwExceptions = true;
-		data = folder ?? Path.Combine(Path.GetTempPath(), "j2-" + Guid.NewGuid().ToString("N"));
-		Player.Boot(width, height, data);
-	}
-
-	/// Runs typed commands; gives what they printed, the engine log (standard error) included.
-	static string Run(params string[] commands)
-	{
-		StringWriter output = new StringWriter();
-		TextWriter log = Console.Error;
-		Console.SetError(output);
-		try { foreach (string command in commands) Player.Execute(command, output); }
-		finally { Console.SetError(log); }
-		return output.ToString();
-	}
-
 	/// A new game, through the first section to the hall (section 2).
 	void Hall(int width = 768, int height = 1024)
 	{

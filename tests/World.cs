@@ -120,3 +120,31 @@ static class World
 
 	public static string Q(BBCharacter c, params string[] ids) => string.Join(" ", ids.Select(id => c.inventoryItemQuantity(id)));
 }
+
+/// The example started as a player starts it, for the job tests.
+static class Played
+{
+	public static string data;
+
+	/// A clean engine running the example on a fresh data folder (or the given one, to continue).
+	public static void Boot(string folder = null, int width = 768, int height = 1024)
+	{
+		EngineHost.Reset();
+		EngineHost.throwExceptions = true;
+		data = folder ?? Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid().ToString("N"));
+		Player.Boot(width, height, data);
+	}
+
+	/// Runs typed commands; gives what they printed, standard output (urls, metrics) and the
+	/// engine log (standard error) included.
+	public static string Run(params string[] commands)
+	{
+		StringWriter output = new StringWriter();
+		TextWriter console = Console.Out, log = Console.Error;
+		Console.SetOut(output);
+		Console.SetError(output);
+		try { foreach (string command in commands) Player.Execute(command, output); }
+		finally { Console.SetOut(console); Console.SetError(log); }
+		return output.ToString();
+	}
+}
