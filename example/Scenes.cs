@@ -231,21 +231,11 @@ public static partial class Scenes
 		Add<BBLoadGameCenterAchieves>(Button("RestoreAchievementsButton", root, "Restore achievements"));
 	}
 
-	/// The settings drawer's own script is not among the sources: it starts open, its Settings
-	/// button opens it, and BBCloseSettingsNotification (BBCloseSettingsWindowAction, special
-	/// items) folds it away.
-	public class SettingsWindow : MonoBehaviour
-	{
-		void Start() => BBNotificationServer.instance.addObserver(gameObject, "BBCloseSettingsNotification");
-		void open() => transform.localScale = Vector3.one;
-		void BBCloseSettingsNotification() => transform.localScale = Vector3.zero;
-	}
-
 	/// The settings window (main menu and game page): font size and set, free choice, sounds.
 	static void Settings(GameObject root)
 	{
 		GameObject settings = Obj("Settings", root);
-		Add<SettingsWindow>(settings);
+		Add<BBSettingsWindow>(settings);
 		Delegate(Button("SettingsButton", root, "Settings"), settings, "open");
 		ConfigText("SettingsTitle", settings, "main menu settings", 200);
 		UILabel sizeLabel = Label("FontSizeLabel", settings);

@@ -1233,6 +1233,9 @@ public class BBCharacter {
         // This needs the act 4 scene 21 save point to exist. Stats the character does not carry
         // are left unchanged.
         BBCharacter act4Start = BBGameController.instance.saveGameController.loadSavedCharacter("CloneActSavePointForDeadCharactersact4s21");
+        foreach (BBInventoryItem item in act4Start.inventory.Values) {
+            item.setNoBonus();
+        }
         resetQuantityWithID(act4Start.inventoryItemQuantity("Wits"), "Wits");
         resetQuantityWithID(act4Start.inventoryItemQuantity("fighting"), "fighting");
         resetQuantityWithID(act4Start.inventoryItemQuantity("Charisma"), "Charisma");

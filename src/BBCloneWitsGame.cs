@@ -70,8 +70,8 @@ public class BBCloneWitsGame : MonoBehaviour
             winloseButton.SetActive(true);
             BBInventoryItem witsItem = BBGameController.instance.character.inventoryItem("Wits");
             // The character's Wits is changed only here, so closing before a 0 is spun leaves it
-            // unchanged.
-            witsItem.resetQuantity(playerWits);
+            // unchanged. The base moves by the shown change, so a bonus is not counted into it.
+            witsItem.resetQuantity(witsItem.preBonusQuantity + playerWits - witsItem.quantity);
             BBInventoryItem completeItem = new BBInventoryItem(storyLink.gameID, "roll", storyLink.gameID, 1, 0);
             BBGameController.instance.character.pickupItem(completeItem);
             // The net change is logged as the quantity of an item named gameID plus "WITS".

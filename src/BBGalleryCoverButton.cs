@@ -31,7 +31,7 @@ public class BBGalleryCoverButton : MonoBehaviour
 	public void Start()
 	{
 		// French players get the French texture; any other language keeps the default.
-		string language = PlayerPrefs.GetString("au.com.tinmangames.language","en");
+		string language = PlayerPrefs.GetString(BBConfigManager.languageKey,"en");
 		
 		if(language == "fr")
 		{

@@ -5,6 +5,7 @@ public class BBInventoryCreator : MonoBehaviour {
 
 	public GameObject landscapePrefab;
 	public GameObject		portraitPrefab;
+	GameObject screen;
 
 	// Use this for initialization
 
@@ -15,15 +16,15 @@ public class BBInventoryCreator : MonoBehaviour {
 
 
 	/// <summary>
-	/// Landscape when height is less than width; equal dimensions take the portrait prefab. This
-	/// creator destroys itself after spawning one screen.
+	/// Landscape when height is less than width; equal dimensions take the portrait prefab. Each
+	/// call replaces the previous screen with a fresh one showing the character's current values.
 	/// </summary>
 	void BBShowInventory(){
+		if (screen != null) UnityEngine.Object.Destroy(screen);
 		if (BBGameScreen.Height() < BBGameScreen.Width()){
-			UnityEngine.Object.Instantiate(landscapePrefab);
+			screen = (GameObject)UnityEngine.Object.Instantiate(landscapePrefab);
 		} else {
-			UnityEngine.Object.Instantiate(portraitPrefab);
+			screen = (GameObject)UnityEngine.Object.Instantiate(portraitPrefab);
 		}
-		UnityEngine.Object.Destroy(gameObject);
 	}	
 }

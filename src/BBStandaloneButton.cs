@@ -22,8 +22,12 @@ public class BBStandaloneButton : MonoBehaviour
 			}
 		}
 		// A press on this object is relayed as doTouchDown (BBMoveOnPress, BBNotificationAction).
-		if (Input.GetMouseButtonDown(0) && Physics.Raycast(raycastCamera.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, cullingMask.value) && hit.transform.gameObject == gameObject) {
-			gameObject.SendMessage("doTouchDown", SendMessageOptions.DontRequireReceiver);
+		if (Input.GetMouseButtonDown(0)) 
+		{
+			if (Physics.Raycast(raycastCamera.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, cullingMask.value) && hit.transform.gameObject == gameObject) 
+			{
+				gameObject.SendMessage("doTouchDown", SendMessageOptions.DontRequireReceiver);
+			}
 		}
 		if (Input.GetMouseButtonUp(0)) 
 		{

@@ -11,7 +11,6 @@ public class BBTweetAction : MonoBehaviour
 	{	
 		string tweetContent = BBGameController.instance.section.tweetContent;
 		
-		// Nothing happens after this check even when text is present.
 		if(tweetContent == null || tweetContent.Length < 1) { return; }
 		showNoTwitterPopup(); // no social service here
 	}

@@ -1,3 +1,4 @@
+// Stand-in for the controller of a combat system that is not among these sources: it logs the call.
 using UnityEngine;
 
 /// <summary>
