@@ -271,8 +271,8 @@ public static partial class Scenes
 		spinner.indicator = Sprite(name + "Indicator", g, "indicator").gameObject;
 		spinner.wheel = Add<BBCloneSpinningWheel>(Obj(name + "Wheel", g));
 		spinner.wheel.valueAngles = new float[] { 0, 90, 180, 270 };
-		spinner.wheel.spinnySound = Sound("SpinSound", spinner.wheel.gameObject, "spin");
-		spinner.wheel.clickSound = Sound("ClickSound", spinner.wheel.gameObject, "buttonClick");
+		spinner.wheel.spinnySound = Add<BBSoundEffect>(Sound("SpinSound", spinner.wheel.gameObject, "spin").gameObject).audio;
+		spinner.wheel.clickSound = Add<BBSoundEffect>(Sound("ClickSound", spinner.wheel.gameObject, "buttonClick").gameObject).audio;
 		return spinner;
 	}
 

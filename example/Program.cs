@@ -10,6 +10,14 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
+		if (!Start(args)) return 2;
+		Player.Run(Console.In, Console.Out);
+		return 0;
+	}
+
+	/// Reads the options, sets the platform (iphone, android, osx, windows, linux) and boots.
+	public static bool Start(string[] args)
+	{
 		int width = 768, height = 1024;
 		string data = "playdata";
 		for (int i = 0; i < args.Length; i++)
@@ -17,12 +25,18 @@ public static class Program
 			string[] size = args[i] == "--screen" && i + 1 < args.Length ? args[++i].ToLowerInvariant().Split('x') : null;
 			if (size != null && size.Length == 2 && int.TryParse(size[0], out width) && int.TryParse(size[1], out height) && width > 0 && height > 0) continue;
 			if (size == null && args[i] == "--data" && i + 1 < args.Length) { data = args[++i]; continue; }
-			Console.Error.WriteLine("usage: Example [--screen WIDTHxHEIGHT] [--data DIR]   (commands on standard input)");
-			return 2;
+			if (size == null && args[i] == "--platform" && i + 1 < args.Length
+				&& (Enum.TryParse(args[i + 1] + "Player", true, out RuntimePlatform platform) || Enum.TryParse(args[i + 1], true, out platform)))
+			{
+				Application.platform = platform;
+				i++;
+				continue;
+			}
+			Console.Error.WriteLine("usage: Example [--screen WIDTHxHEIGHT] [--data DIR] [--platform NAME]   (commands on standard input)");
+			return false;
 		}
 		Player.Boot(width, height, data);
-		Player.Run(Console.In, Console.Out);
-		return 0;
+		return true;
 	}
 }
 
@@ -67,10 +81,10 @@ public static class Player
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		string rest = line.Substring(words[0].Length).Trim();
 		GameObject target = null;
-		float dx = 0, dy = 0;
+		float dx = 0, dy = 0, seconds = 0;
 		int n;
 		if (words[0] == "show") { Show(output); return; }
-		if (words[0] == "wait" && Number(rest, out float seconds)) { Settle(seconds); return; }
+		if (words[0] == "wait" && Number(rest, out seconds)) { Settle(seconds); return; }
 		// The game goes to the background (OnApplicationPause(true)) and comes back.
 		if (line == "pause") { EngineHost.Pause(true); Settle(settleTime); EngineHost.Pause(false); return; }
 		if (words[0] == "pref" && words.Length >= 3)
@@ -82,6 +96,8 @@ public static class Player
 			return;
 		}
 		if (words[0] == "tap" && words.Length > 1) target = Find(rest);
+		else if (words[0] == "hold" && words.Length > 2 && Number(words[words.Length - 1], out seconds))
+			target = Find(rest = string.Join(" ", words.Skip(1).Take(words.Length - 2)));
 		else if (words[0] == "drag" && words.Length > 3 && Number(words[words.Length - 2], out dx) && Number(words[words.Length - 1], out dy))
 			target = Find(rest = string.Join(" ", words.Skip(1).Take(words.Length - 3)));
 		else if (words[0] == "swipe" && new[] { "left", "right", "up", "down" }.Contains(rest))
@@ -108,13 +124,13 @@ public static class Player
 		}
 		else
 		{
-			output.WriteLine("cannot read: " + line + "  (tap NAME, drag NAME DX DY, swipe left|right|up|down, link N, popup N, wait SECONDS, pause, pref KEY VALUE, show, quit)");
+			output.WriteLine("cannot read: " + line + "  (tap NAME, hold NAME SECONDS, drag NAME DX DY, swipe left|right|up|down, link N, popup N, wait SECONDS, pause, pref KEY VALUE, show, quit)");
 			return;
 		}
 		if (target == null) { output.WriteLine("no object named " + rest); return; }
 		if (words[0] == "swipe") Drag(target, new Vector3(Screen.width / 2f, Screen.height / 2f, 0), new Vector2(dx, dy));
 		else if (words[0] == "drag") Drag(target, ScreenPoint(target), new Vector2(dx, dy));
-		else Tap(target);
+		else Tap(target, words[0] == "hold" ? seconds : 0);
 		Settle(settleTime);
 	}
 
@@ -188,14 +204,16 @@ public static class Player
 	}
 
 	/// A touch: a mouse press and release at the object's screen point, which BBStandaloneButton
-	/// relays as doTouchUp, with the toolkit's OnPress(true) before, OnPress(false) and OnClick after.
-	public static void Tap(GameObject g)
+	/// relays as doTouchUp, with the toolkit's OnPress(true) before, OnPress(false) and OnClick after;
+	/// held for the given game time between the two.
+	public static void Tap(GameObject g, float held = 0)
 	{
 		Vector3 point = ScreenPoint(g);
 		Input.SetMousePosition(point);
 		Input.SetMouseButton(0, true);
 		UICamera.Press(g, point);
 		Frame();
+		if (held > 0) Settle(held);
 		Input.SetMouseButton(0, false);
 		Frame();
 		if (g != null) UICamera.Release(g, point);

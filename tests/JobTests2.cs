@@ -10,9 +10,9 @@ using static Played;
 public class JobTests2
 {
 	/// A new game, through the first section to the hall (section 2).
-	void Hall(int width = 768, int height = 1024)
+	void Hall(int width = 768, int height = 1024, string platform = null)
 	{
-		Boot(null, width, height);
+		Boot(null, width, height, platform);
 		Run("tap NewGameButton", "swipe left", "swipe left", "swipe left", "link 1");
 	}
 
@@ -76,11 +76,7 @@ public class JobTests2
 		Assert.Contains("The machine falls silent.", page);
 
 		// The square test is won by holding the mouse on the winning square until time runs out.
-		Run("link 2", "link 1", "tap StartSquareTestButton");
-		Input.SetMousePosition(Player.ScreenPoint(Player.Find("Square2")));
-		Input.SetMouseButton(0, true);
-		page = Run("wait 32", "show");
-		Input.SetMouseButton(0, false);
+		page = Run("link 2", "link 1", "tap StartSquareTestButton", "hold Square2 32", "show");
 		Assert.Contains("TimeRemainingLabel: Finished with -1 seconds left.", page);
 		Assert.Contains("You pass the square test.", Run("wait 1", "tap DoneButton", "show"));
 	}
@@ -264,20 +260,14 @@ public class JobTests2
 	[Fact]
 	public void Job28_TweetAndItsButton()
 	{
-		RuntimePlatform platform = Application.platform;
-		Application.platform = RuntimePlatform.IPhonePlayer;
-		try
-		{
-			Hall();
-			Assert.DoesNotContain("popup:", Run("tap TweetButton", "show"));
-			Transform tweet = Player.Find("TweetButton").transform;
-			float y = tweet.localPosition.y;
-			Assert.Contains("popup: Tweeting is not available here.", Run("swipe left", "link 1", "tap TweetButton", "show"));
-			Assert.Equal(y + 60, tweet.localPosition.y, 1);
-			Run("popup 1", "tap HideButtonsButton");
-			Assert.Equal(y, tweet.localPosition.y, 1);
-		}
-		finally { Application.platform = platform; }
+		Hall(platform: "iphone");
+		Assert.DoesNotContain("popup:", Run("tap TweetButton", "show"));
+		Transform tweet = Player.Find("TweetButton").transform;
+		float y = tweet.localPosition.y;
+		Assert.Contains("popup: Tweeting is not available here.", Run("swipe left", "link 1", "tap TweetButton", "show"));
+		Assert.Equal(y + 60, tweet.localPosition.y, 1);
+		Run("popup 1", "tap HideButtonsButton");
+		Assert.Equal(y, tweet.localPosition.y, 1);
 	}
 
 	[Fact]
@@ -301,11 +291,9 @@ public class JobTests2
 		// BBMoveOnPress: the new game button sinks while the mouse is held on it.
 		Transform newGame = Player.Find("NewGameButton").transform;
 		float y = newGame.localPosition.y;
-		Input.SetMousePosition(Player.ScreenPoint(newGame.gameObject));
-		Input.SetMouseButton(0, true);
-		Run("wait 0.5");
-		Assert.Equal(y - 4, newGame.localPosition.y, 1);
-		Input.SetMouseButton(0, false);
+		Lowest lowest = newGame.gameObject.AddComponent<Lowest>();
+		Run("hold NewGameButton 0.5");
+		Assert.Equal(y - 4, lowest.y, 1);
 		// BBCombatSheetSlider: the character sheet slides in and away.
 		Assert.Contains("SheetStats:", Run("wait 1", "tap SheetButton", "show"));
 		Assert.DoesNotContain("SheetStats:", Run("tap SheetCloseButton", "show"));
@@ -321,4 +309,11 @@ public class JobTests2
 		Run("tap MenuButton", "tap CoverButton");
 		Assert.True(Player.Find("CoverCamera").transform.localPosition.z < Player.Find("CoverArt").transform.localPosition.z - 600);
 	}
+}
+
+/// Keeps the lowest height its object has had in any frame.
+class Lowest : MonoBehaviour
+{
+	public float y = float.MaxValue;
+	void Update() => y = Math.Min(y, transform.localPosition.y);
 }

@@ -126,13 +126,15 @@ static class Played
 {
 	public static string data;
 
-	/// A clean engine running the example on a fresh data folder (or the given one, to continue).
-	public static void Boot(string folder = null, int width = 768, int height = 1024)
+	/// A clean engine running the example, started with its options, on a fresh data folder (or
+	/// the given one, to continue).
+	public static void Boot(string folder = null, int width = 768, int height = 1024, string platform = null)
 	{
 		EngineHost.Reset();
 		EngineHost.throwExceptions = true;
 		data = folder ?? Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid().ToString("N"));
-		Player.Boot(width, height, data);
+		string[] options = { "--screen", width + "x" + height, "--data", data };
+		Assert.True(Program.Start(platform == null ? options : options.Concat(new[] { "--platform", platform }).ToArray()));
 	}
 
 	/// Runs typed commands; gives what they printed, standard output (urls, metrics) and the

@@ -107,6 +107,7 @@ namespace UnityEngine
 	}
 
 	/// Plays nothing; isPlaying is true from Play until Stop, Pause or the clip's length in game time.
+	/// Play after Pause goes on from where it paused.
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -117,7 +118,7 @@ namespace UnityEngine
 
 		public bool isPlaying => playing && clip != null && (loop || Time.time - startedAt < clip.length / pitch);
 		public float time => playing ? Time.time - startedAt : pausedAt;
-		public void Play() { playing = true; startedAt = Time.time; }
+		public void Play() { playing = true; startedAt = Time.time - pausedAt; pausedAt = 0; }
 		public void Stop() { playing = false; pausedAt = 0; }
 		public void Pause() { if (playing) pausedAt = Time.time - startedAt; playing = false; }
 	}

@@ -14,7 +14,7 @@ namespace UnityEngine
 		/// When true, exceptions thrown by game scripts propagate to the host; otherwise they are logged, as the engine does.
 		public static bool throwExceptions;
 
-		internal class Pending { public MonoBehaviour owner; public string method; public float due; }
+		internal class Pending { public MonoBehaviour owner; public string method; public double due; }
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Pending> invokes = new List<Pending>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -52,7 +52,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.deltaTime = frameTime;
-			Time.time += frameTime;
+			Time.clock += frameTime;
 			Time.frameCount++;
 			Input.BeginFrame();
 			inFrame = true;
@@ -63,7 +63,7 @@ namespace UnityEngine
 					if (b.live && !b.started) { b.started = true; Messages.Call(b, "Start", null); }
 				foreach (MonoBehaviour b in behaviours)
 					if (b.live && b.started) Messages.Call(b, "Update", null);
-				foreach (Pending p in invokes.Where(p => p.due <= Time.time + 0.0001f).OrderBy(p => p.due).ToList())
+				foreach (Pending p in invokes.Where(p => p.due <= Time.clock + 0.0001).OrderBy(p => p.due).ToList())
 				{
 					invokes.Remove(p);
 					Messages.Call(p.owner, p.method, null);
@@ -82,8 +82,8 @@ namespace UnityEngine
 		/// Runs frames until the given game time has passed.
 		public static void Advance(float seconds)
 		{
-			float end = Time.time + seconds - frameTime * 0.5f;
-			do Step(); while (Time.time < end);
+			double end = Time.clock + seconds - frameTime * 0.5;
+			do Step(); while (Time.clock < end);
 		}
 
 		/// The player quits: every object gets OnApplicationQuit.
@@ -91,14 +91,14 @@ namespace UnityEngine
 		/// The player pauses or resumes: every object gets OnApplicationPause(paused).
 		public static void Pause(bool paused) => SendToAll("OnApplicationPause", paused);
 
-		/// Destroys every object and forgets scenes' live state, time, invokes and coroutines (for tests).
+		/// Destroys every object and forgets scenes' live state, time, invokes, coroutines and the platform (for tests).
 		public static void Reset()
 		{
 			foreach (GameObject g in objects.ToList()) DestroyNow(g);
 			invokes.Clear(); coroutines.Clear(); destroys.Clear();
 			pendingLevel = null;
-			Time.time = Time.deltaTime = 0; Time.frameCount = 0; Time.levelLoadTime = 0;
-			Application.loadedLevel = 0; Application.loadedLevelName = "";
+			Time.clock = Time.deltaTime = 0; Time.frameCount = 0; Time.levelLoadTime = 0;
+			Application.loadedLevel = 0; Application.loadedLevelName = ""; Application.platform = Application.host;
 			PlayerPrefs.Forget();
 			Input.Clear();
 		}
@@ -154,7 +154,9 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float time { get; internal set; }
+		/// The game clock, kept in double precision so that frames add up exactly over long play.
+		internal static double clock;
+		public static float time => (float)clock;
 		public static float deltaTime { get; internal set; }
 		internal static int frameCount;
 		internal static float levelLoadTime;
@@ -170,8 +172,9 @@ namespace UnityEngine
 
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
-		public static RuntimePlatform platform { get; set; } =
+		internal static readonly RuntimePlatform host =
 			OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+		public static RuntimePlatform platform { get; set; } = host;
 		/// Where PlayerPrefs and saved games live; the host sets it.
 		public static string persistentDataPath
 		{

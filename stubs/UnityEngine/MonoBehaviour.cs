@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		public static void print(object message) => Debug.Log(message);
 
-		public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.Pending { owner = this, method = methodName, due = Time.time + time });
+		public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.Pending { owner = this, method = methodName, due = Time.clock + time });
 
 		public void StartCoroutine(IEnumerator routine)
 		{
@@ -37,11 +37,11 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal float resumeAt;
+		internal double resumeAt;
 		internal int yieldFrame;
 		internal bool done;
 
-		internal bool Ready() => !done && Time.frameCount > yieldFrame && Time.time >= resumeAt - 0.0001f;
+		internal bool Ready() => !done && Time.frameCount > yieldFrame && Time.clock >= resumeAt - 0.0001;
 
 		internal void Run()
 		{
@@ -50,7 +50,7 @@ namespace UnityEngine
 			catch (Exception e) { done = true; EngineHost.Report(e); return; }
 			if (!more) { done = true; return; }
 			yieldFrame = Time.frameCount;
-			resumeAt = routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
+			resumeAt = routine.Current is WaitForSeconds w ? Time.clock + w.seconds : 0;
 		}
 	}
 

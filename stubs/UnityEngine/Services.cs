@@ -145,7 +145,8 @@ namespace UnityEngine
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) => Raycast(ray, out hit, distance, -1);
 
-		/// Hits the nearest active, enabled BoxCollider whose box contains the ray's x/y (a flat hit test).
+		/// Hits the nearest active, enabled BoxCollider whose box contains the ray's x/y (a flat hit test);
+		/// a box of no width or height is not hit.
 		/// Every object is on the default layer 0, so a mask without it hits nothing.
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask)
 		{
@@ -158,7 +159,7 @@ namespace UnityEngine
 				Vector3 s = box.transform.lossyScale;
 				Vector3 c = box.transform.TransformPoint(box.center);
 				float hw = Math.Abs(box.size.x * s.x) / 2, hh = Math.Abs(box.size.y * s.y) / 2;
-				if (Math.Abs(ray.origin.x - c.x) > hw || Math.Abs(ray.origin.y - c.y) > hh) continue;
+				if (hw == 0 || hh == 0 || Math.Abs(ray.origin.x - c.x) > hw || Math.Abs(ray.origin.y - c.y) > hh) continue;
 				float d = Math.Abs(c.z - ray.origin.z);
 				if (d > nearest || (hit.collider != null && d >= nearest)) continue;
 				nearest = d;
