@@ -110,6 +110,7 @@ public class BattleTests
 		Pick(s[2], 0);
 		Assert.Equal("LOSE", Outcome("b2"));
 
+		// A failed Wits side loses on its third pick, though Charisma has won.
 		both = Start<BBCloneBattleOfWitsAndCharisma>("battleOfWitsAndCharisma", "b3");
 		Pick(s[0], 1);
 		Pick(s[1], 0);
@@ -145,12 +146,15 @@ public class BattleTests
 		Assert.Equal("1 -3 +3", Outcome("shroom") + " " + shroomer.bonusWits.text + " " + shroomer.bonusFighting.text);
 		Assert.Equal("1 1", Q(c, "ShroomingWitsMinus3", "ShroomingFightingPlus3"));
 
-		// Spins change a copy of Wits until a 0 ends the game: +2, -2, +2.
+		// Spins change a copy of Wits until a 0 ends the game: +2, -2, +2. The mushrooms' -3 stays a
+		// bonus: Wits shows 1 of its base 4, and the game moves the base by its +2.
+		shroomer.closeDown();
 		BBCloneWitsGame game = Start<BBCloneWitsGame>("witsGame", "wg");
 		Pick(game.randomSpinner, 1, 3, 2);
-		Assert.Equal("4 6", c.inventoryItemQuantity("Wits") + " " + game.witsValue.text);
+		Assert.Equal("1 3", c.inventoryItemQuantity("Wits") + " " + game.witsValue.text);
 		Pick(game.randomSpinner, 0);
-		Assert.Equal("6 1 2", Q(c, "Wits", "wg", "wgWITS"));
+		game.closeDown();
+		Assert.Equal("3 6 1 2", Q(c, "Wits") + " " + c.inventoryItem("Wits").preBonusQuantity + " " + Q(c, "wg", "wgWITS"));
 	}
 
 	[Fact]

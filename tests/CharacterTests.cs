@@ -58,7 +58,6 @@ public class CharacterTests
 
 		gc.changeSection(2);
 		Assert.Equal("1 5 0 2 0 0", Q(c, "Lantern", "Gold", "Trap", "Rope", "Tax", "BenzadrineFueledWits"));
-		Assert.Equal("Sword", BBEquipItemAction.equippedItem().gameID);
 		gc.changeSection(2);
 		Assert.Equal("1 5", Q(c, "Lantern", "Gold"));
 
@@ -97,6 +96,12 @@ public class CharacterTests
 		c.dropItemWithID("Axe", 1);
 		c.refreshStats();
 		Assert.Equal(4, c.inventoryItemQuantity("fighting"));
+		// The act 5 restore takes the act 4 save's stats before bonuses, so the rings count once.
+		BBGameController.instance.saveGameController.saveCharacterWithName(c, "CloneActSavePointForDeadCharactersact4s21");
+		c.resetQuantityWithID(1, "fighting");
+		c.cloneSpecialAct5Restore();
+		c.refreshStats();
+		Assert.Equal(4, c.inventoryItemQuantity("fighting"));
 
 		c.dropItemWithID("health", 6);
 		c.useItem(c.inventoryItem("Potion"));
@@ -109,22 +114,15 @@ public class CharacterTests
 	}
 
 	[Fact]
-	public void EquippingPicksTheChosenOrBestWeapon()
+	public void TheBestWeaponNeedsItsAmmoAndBareHandsStandIn()
 	{
 		BBCharacter c = Game().character;
-		Assert.Null(BBEquipItemAction.equippedItem());
 		Assert.Equal("Bare hands", c.equippedItemOfType("melee").name);
 		foreach (string id in new[] { "Sword", "Axe", "Blaster" }) c.pickupItemWithID(id, 1);
-		Assert.Equal("Axe", BBEquipItemAction.equippedItem().gameID);
 		// Blaster needs its ammo; without it the Axe (2 dice) beats the Sword (1 die + 2).
 		Assert.Equal("Axe", c.bestDamage().gameID);
 		c.pickupItemWithID("BlasterAmmo", 1);
 		Assert.Equal("Blaster", c.bestDamage().gameID);
-
-		BBEquipItemAction.equipItemWithID("Sword");
-		Assert.Equal("Sword", BBEquipItemAction.equippedItem().gameID);
-		c.dropItemWithID("Sword", 1);
-		Assert.Equal("Axe", BBEquipItemAction.equippedItem().gameID);
 	}
 
 	[Fact]

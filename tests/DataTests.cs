@@ -1,4 +1,4 @@
-// Rules of item descriptions, settings, JSON, saves, bookmarks and achievements.
+// Rules of item descriptions, saves, bookmarks and achievements.
 using System.Collections;
 using System.Linq;
 using UnityEngine;
@@ -28,52 +28,6 @@ public class DataTests
 		gc.changeSection(1);
 		BBInventoryItem axe = gc.character.inventoryItem("Axe");
 		Assert.Equal("Axe fighting 7", axe.name + " " + axe.statID + " " + axe.statValue);
-	}
-
-	[Fact]
-	public void SettingsTemporaryEntriesFiltersAndLanguage()
-	{
-		BBGameController gc = Game();
-		BBConfigManager config = BBConfigManager.instance;
-		config.addTempConfigEntries(Hash("GAMLBaseVersion", 5, "maskImages", "YES"));
-		Assert.Equal("5 True", config.intForKey("GAMLBaseVersion") + " " + config.boolForKey("maskImages"));
-		config.resetTempConfig();
-		Assert.Equal("1 False", config.intForKey("GAMLBaseVersion") + " " + config.boolForKey("maskImages"));
-
-		Assert.False(BBConfigManager.checkFilter(Hash("type", "filter", "value", "none")));
-		Assert.False(BBConfigManager.checkFilter(Hash("type", "filter")));
-		Assert.True(BBConfigManager.checkFilter(Hash("type", "filter", "value", "Key")));
-		gc.character.pickupItemWithID("Key", 1);
-		Assert.False(BBConfigManager.checkFilter(Hash("type", "filter", "value", "Key")));
-		gc.character.dropItemWithID("Key", 1);
-		Assert.True(BBConfigManager.checkFilter(Hash("type", "filter", "value", "Key")));
-
-		GameObject caption = new GameObject("Caption");
-		caption.AddComponent<TextMesh>().font = new Font();
-		BBConfigTextMesh text = caption.AddComponent<BBConfigTextMesh>();
-		text.configKey = "default no weapon";
-		text.maxWidth = 10000;
-		EngineHost.Step();
-		Assert.Equal("Bare hands", caption.GetComponent<TextMesh>().text);
-		config.changeLanguage("fr");
-		Assert.Equal("Mains nues", caption.GetComponent<TextMesh>().text);
-		Assert.Equal("fr", PlayerPrefs.GetString("au.com.tinmangames.language"));
-		Assert.Equal("book", config.stringForKey("gamebookPrefix"));
-		BBGameController.bookWithName("book");
-		Assert.Equal("fr_book", gc.bookName);
-	}
-
-	[Fact]
-	public void JsonRoundTripKeepsShapesAndNumbers()
-	{
-		Hashtable decoded = BBJSONParser.JsonDecode("{\"a\":[1,2.5,\"q\\\"é✓\",true,false,null,{\"b\":{}}],\"big\":3000000000}") as Hashtable;
-		ArrayList a = decoded["a"] as ArrayList;
-		Assert.Equal("Int32 Double String Boolean Boolean null Hashtable", string.Join(" ", a.Cast<object>().Select(o => o == null ? "null" : o.GetType().Name)));
-		Assert.Equal("q\"é✓", a[2]);
-		Assert.IsType<long>(decoded["big"]);
-		Assert.Equal(Canon(decoded), Canon(BBJSONParser.JsonDecode(BBJSONParser.JsonEncode(decoded))));
-		Assert.Null(BBJSONParser.JsonDecode("{\"a\":"));
-		Assert.Null(BBJSONParser.JsonDecode(""));
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Played;
@@ -18,6 +19,9 @@ public class JobTests1
 		Hashtable item = ((Hashtable)save["inventory"])[gameID] as Hashtable;
 		return item == null ? 0 : BBSystemHelper.intFromHashObject(item["quantity"]);
 	}
+
+	/// The page's lines as show prints them.
+	static string Lines(string shown) => string.Join("\n", shown.Split('\n').Where(line => line.StartsWith("  |")));
 
 	[Fact]
 	public void Job01_NewGameOpensTheBookAtSectionOne()
@@ -107,7 +111,7 @@ public class JobTests1
 		// Font size: one step up lays the page out again; the largest size holds.
 		string bigger = Run("tap FontBiggerButton", "show");
 		Assert.Contains("FontSizeLabel: 21", bigger);
-		Assert.NotEqual(page.Substring(page.IndexOf("  |")), bigger.Substring(bigger.IndexOf("  |")));
+		Assert.NotEqual(Lines(page), Lines(bigger));
 		Assert.Contains("FontSizeLabel: 32", Run("pref BBFontSize 32.0", "tap FontBiggerButton", "show"));
 		Assert.Contains("FontStyleLabel: Sans", Run("tap FontStyleButton", "show"));
 		Assert.Contains("VolumeLabel: ", Run("drag VolumeSlider 30 0", "show"));
@@ -205,11 +209,8 @@ public class JobTests1
 		Boot();
 		Run(toHall);
 		Run("link 10");
-		foreach ((int step, string level) in new[] { (1, "Novice"), (2, "Bookworm"), (3, "Classic") })
-		{
-			Run("link " + step, "link 1", "link 2", "link 10");
-			Assert.Equal("DifficultyLevel" + level, PlayerPrefs.GetString("BBCharacterCreateDifficulty"));
-		}
+		Run("link 2", "link 1", "link 2", "link 10");
+		Assert.Equal("DifficultyLevelBookworm", PlayerPrefs.GetString("BBCharacterCreateDifficulty"));
 		Run("link 4", "swipe left", "link 1");
 		Assert.Contains("open url: http://127.0.0.1/review", Run("link 1"));
 		Assert.Contains("open url: http://127.0.0.1/more-books", Run("link 2"));

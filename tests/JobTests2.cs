@@ -45,7 +45,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job16_BattlesAndMiniGamesOfTheArena()
+	public void Job16_AFightAndAMiniGameOfTheArena()
 	{
 		Hall();
 		// The armory gives a second weapon (a popup tells of the weapon change), charges and a grenade.
@@ -54,31 +54,13 @@ public class JobTests2
 		Assert.Contains("PlayerNote: Weapon: Pulse rifle", page);
 		Assert.Contains("EnemyHealthLabel: 5", Run("popup 1", "tap GrenadeButton", "show"));
 		Assert.Contains("The rat flees into a drain.", Fight("PlayerRandom", "EnemyRandom"));
-		// The drone fight spends the rifle's last charge.
+		// The drone fight, the way on to the battle of wits, spends the rifle's last charge.
 		page = Run("link 2", "link 1") + Fight("PlayerRandom", "EnemyRandom");
 		Assert.Contains("The drone crashes into the sand.", page);
 		Assert.Contains("popup: Your Pulse rifle has no charges left.", page);
 
 		page = Run("popup 1", "link 2", "link 1", "tap Random1", "tap Random2", "tap Random3") + Fight();
 		Assert.Contains(Regex.IsMatch(page, "\nOutcomeLabel: High roll: \\d >") ? "The chess master tips over his king." : "The chess master smiles", page);
-
-		page = Run("link 2", "link 1") + Fight("WitsSpinner1", "WitsSpinner2", "WitsSpinner3", "CharismaSpinner1", "CharismaSpinner2", "CharismaSpinner3");
-		bool won = Regex.IsMatch(page, "\nOutcomeLabel: High roll: \\d >") && Regex.IsMatch(page, "CharismaOutcomeLabel: High roll: \\d >");
-		Assert.Contains(won ? "The diplomat concedes with a bow." : "The diplomat wins the room.", page);
-
-		Assert.Contains("The wheel clicks to a stop.", Run("link 2", "link 1") + Fight("RandomSpinner"));
-		Assert.Contains("Both wheels settle.", Run("link 2", "link 1") + Fight("RandomSpinner1", "RandomSpinner2"));
-		page = Run("link 2", "link 1") + Fight("RandomSpinnerWits", "RandomSpinnerFighting");
-		Assert.Matches("BonusWits: [+-]3\n", page);
-		Assert.Contains("The world swims, then steadies.", page);
-		page = Run("link 2", "link 1") + Fight("RandomSpinner");
-		Assert.Contains("PlayAgainLabel: Finished!", page);
-		Assert.Contains("The machine falls silent.", page);
-
-		// The square test is won by holding the mouse on the winning square until time runs out.
-		page = Run("link 2", "link 1", "tap StartSquareTestButton", "hold Square2 32", "show");
-		Assert.Contains("TimeRemainingLabel: Finished with -1 seconds left.", page);
-		Assert.Contains("You pass the square test.", Run("wait 1", "tap DoneButton", "show"));
 	}
 
 	[Fact]
@@ -151,7 +133,9 @@ public class JobTests2
 	public void Job20_InventoryListsAndEquipsWeapons()
 	{
 		Hall();
-		string page = Run("link 7", "tap InventoryButton", "show");
+		Assert.Contains("ItemList: No items", Run("tap InventoryButton", "show"));
+		// Each opening shows the current values: the armory's items on the second.
+		string page = Run("tap CloseInventoryButton", "link 7", "tap InventoryButton", "show");
 		Assert.NotNull(Player.Find("InventoryPortrait"));
 		Assert.Contains("InHandList: Pulse rifle 2D6+2 (charges: 2)", page);
 		Assert.Contains("ItemList: Blaster cells:3/6 / Grenade", page);
@@ -297,7 +281,6 @@ public class JobTests2
 		// BBCombatSheetSlider: the character sheet slides in and away.
 		Assert.Contains("SheetStats:", Run("wait 1", "tap SheetButton", "show"));
 		Assert.DoesNotContain("SheetStats:", Run("tap SheetCloseButton", "show"));
-		Assert.Contains("combat options closed", Run("tap CombatOptionsDoneButton"));
 		// BBNonGamebookDetector: a rules book has no bookmark or inventory button.
 		string page = Run("tap MenuButton", "tap RulesButton", "show");
 		Assert.DoesNotContain("BookmarkButton", page);

@@ -49,6 +49,7 @@ static class World
 	 "Sword":{"type":"damage","name":"Sword","dice":1,"base":2}, "Axe":{"type":"damage","name":"Axe","dice":2,"statID":"fighting","statValue":7,"charges":3},
 	 "Blaster":{"type":"damage","name":"Blaster","dice":3}, "BlasterAmmo":{"type":"item"}, "Mail":{"type":"armour","statID":"defence","statValue":5},
 	 "Ring":{"type":"item","bonusID":"fighting","bonusValue":2}, "Curse":{"type":"ailment","bonusID":"fighting","bonusValue":-3},
+	 "ShroomingWitsMinus3":{"type":"ailment","bonusID":"Wits","bonusValue":-3},
 	 "Potion":{"type":"healing","bonusID":"health","bonusValue":4}, "Lantern":{"type":"item","name":"Lantern"}, "Arrows":{"type":"item","name":"Arrows"},
 	 "Key":{"type":"item"}, "Gold":{"type":"money"}, "Tax":{"type":"hidden"}, "BenzadrineFueledWits":{"type":"buff"}, "Smoke":{"type":"temporary"},
 	 "Charm":{"type":"persistent"}, "Bookmark":{"type":"bookmark"},
