@@ -139,6 +139,7 @@ public class JobTests2
 		Assert.NotNull(Player.Find("InventoryPortrait"));
 		Assert.Contains("InHandList: Pulse rifle 2D6+2 (charges: 2)", page);
 		Assert.Contains("ItemList: Blaster cells:3/6 / Grenade", page);
+		Assert.Contains("Skill: 7/12", page);
 		Assert.Contains("WeaponButton(Clone)#3 \"Blaster 2D6+3\"", page);
 		Assert.Contains("InHandList: Blaster 2D6+3", Run("tap WeaponButton#3", "show"));
 		Assert.Contains("SheetStats: Health x12", Run("tap CloseInventoryButton", "tap SheetButton", "show"));
