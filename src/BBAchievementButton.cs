@@ -46,7 +46,8 @@ public class BBAchievementButton : MonoBehaviour {
 		if ( BBAchievementController.instance.hasGainedAchievement(achievementID)) {
 			mySprite.gameObject.SetActive(true);
 			
-			// The sprite name is the wall image file name without ".png".
+			// The sprite name is the wall image file name without ".png"; with none it stays as it was.
+			if (achievement.wallImage == null) { return; }
 			mySprite.spriteName = achievement.wallImage.Replace(".png", string.Empty);
 			// Reset to pixel size before scaling, otherwise each refresh would shrink the sprite
 			// again by the factor.

@@ -39,6 +39,9 @@ public class BBAchievementPopup : MonoBehaviour {
 		
 		if (achievement == null) {
 			Debug.Log("cannot find achievement! " + achievementID);
+			// Nothing is shown, so the queue goes on at once with the next ID.
+			isPopped = false;
+			popNextAchievement();
 			return;
 		}
 		

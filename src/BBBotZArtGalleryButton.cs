@@ -46,10 +46,11 @@ public class BBBotZArtGalleryButton : MonoBehaviour
 		{
 			mySprite.gameObject.SetActive(true);
 			
-			// Only logged here; Replace on the next line still runs with the null value.
+			// Without a wall image the sprite and the image name are left as they were.
 			if(ach.wallImage == null)
 			{
 				Debug.Log("ACHEIVEMENT HAS NO WALL IMAGE: " + achievementID);
+				return;
 			}
 			string spriteKey = ach.wallImage.Replace(".png",string.Empty);
 			

@@ -161,8 +161,8 @@ public class BBCharacter {
         }
 
         // Without the unlimited item, bookmarks depend on a device-wide count stored in
-        // PlayerPrefs, not on the character.
-        if (PlayerPrefs.GetInt("BBUnusedBookmarkCount", 0) > 0) {
+        // PlayerPrefs, and on those the character holds until the next save adds them to it.
+        if (PlayerPrefs.GetInt("BBUnusedBookmarkCount", 0) > 0 || bookmarks().Count > 0) {
             return true;
         }
 

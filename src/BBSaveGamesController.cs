@@ -161,6 +161,9 @@ public class BBSaveGamesController {
 	
 	
 	public void useNextBookmarkForCharacter(BBCharacter theCharacter, int displayID){
+		// Bookmarks the character holds join the stored pool before one is spent from it.
+		saveBookmarks(theCharacter);
+		theCharacter.clearBookmarks();
 		int mAvailableBookmarks = availableBookmarkCount();
 		
 		if (!theCharacter.hasBookmarks()){

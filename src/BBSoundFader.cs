@@ -12,6 +12,8 @@ public class BBSoundFader : MonoBehaviour {
 
 	
 	public void fadeIn () {
+		// A fade still running would fight this one, and a fade-out would stop the music at its end.
+		StopAllCoroutines();
 		// Starts just above silence so the lerp ramps up audibly instead of starting from the
 		// previous volume.
 		audio.volume = 0.001f;
@@ -21,6 +23,7 @@ public class BBSoundFader : MonoBehaviour {
 	}
 	
 	public void fadeOut() {
+		StopAllCoroutines();
 		StartCoroutine(crossfade(0));
 	}
 	

@@ -11,8 +11,8 @@ public class BBStandaloneButton : MonoBehaviour
 	//handles Input detection and relaying. For the desktop version
 	public void Update ()
 	{
-		// Only single-finger taps count; a release in the same frame can also fire through the
-		// mouse check below.
+		// Only single-finger taps count; the mouse release the engine reports for the same touch
+		// is left to this branch.
 		if (Input.touchCount==1){
 			//Touch cast
 			if(Input.GetTouch(0).phase==TouchPhase.Ended){
@@ -29,7 +29,7 @@ public class BBStandaloneButton : MonoBehaviour
 				gameObject.SendMessage("doTouchDown", SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		if (Input.GetMouseButtonUp(0)) 
+		if (Input.GetMouseButtonUp(0) && Input.touchCount == 0) 
 		{
 			//Mouse cast
 			if( Physics.Raycast (raycastCamera.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, cullingMask.value)) 

@@ -103,7 +103,7 @@ public class BBVoiceOverController : MonoBehaviour {
 		
 		// A change in the forced clip key resets the loaded section so the new clip is fetched
 		// even for the same section.
-		if (forced != BBConfigManager.instance.stringForKey("ForceAudioClip")) {
+		if (forced != (BBConfigManager.instance.stringForKey("ForceAudioClip") ?? string.Empty)) {
 			sectionLoaded = -1;
 		}
 		if (sectionLoaded == BBGameController.instance.section.displayID) {
@@ -157,6 +157,8 @@ public class BBVoiceOverController : MonoBehaviour {
 			// completes; readiness is polled below.
 			audio.clip = webAudio.GetAudioClip(false, true, AudioType.MPEG);
 			yield return webAudio;
+			// A failed download leaves a clip that never becomes ready: it is dropped below.
+			if (!string.IsNullOrEmpty(webAudio.error)) { audio.clip = null; }
 		}
 		
 		progressSpinner.SetActive(true);
@@ -209,7 +211,7 @@ public class BBVoiceOverController : MonoBehaviour {
 	
 	public void cancelVO() {
 		PlayerPrefs.SetInt("BBVoiceOverEnabled", 0);
-		BBNotificationServer.instance.postNotification("BBVoiceOverSettingsDidChange");
+		BBNotificationServer.instance.postNotification("BBVoiceOverSettingsChanged");
 	}
 	
 	/// <summary>
@@ -220,7 +222,7 @@ public class BBVoiceOverController : MonoBehaviour {
 		string baseURL = BBConfigManager.instance.stringForKey("voice over base url");
 		instance.forced = BBConfigManager.instance.stringForKey("ForceAudioClip");
 		
-		if (instance.forced == null) {
+		if (string.IsNullOrEmpty(instance.forced)) {
 			instance.forced = string.Empty;
 			baseURL = baseURL + "Act" + act + "/Act" + act + "_" + scene + ".mp3";
 			return baseURL;

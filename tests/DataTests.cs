@@ -100,6 +100,8 @@ public class DataTests
 		BBGameController gc = Game();
 		BBCharacter c = gc.character;
 		BBAchievementController ach = BBAchievementController.instance;
+		// An ID with no achievement shows nothing and holds up no later one.
+		BBAchievementPopup.popupWithAchievement("Nope");
 		c.pickupItemWithID("Lantern", 1);
 		Assert.False(ach.hasGainedAchievement("ACH7"));
 		c.pickupItemWithID("Lantern", 1);
@@ -127,6 +129,11 @@ public class DataTests
 		BBConfigManager.instance.addTempConfigEntries(Hash("autoSortAchievements", false, "achievementOrder", "LightBearer,Nope,Hoarder"));
 		Assert.Equal("LightBearer Hoarder", string.Join(" ", ach.itemAchievementList().Select(a => a.gameID)));
 		Assert.Equal("LightBearer", ach.achievementWithGameCenterID("HOH_7").gameID);
+
+		// This book's achievements have no wall images: the gallery and the achievements scene still show.
+		Scenes.RegisterAll();
+		foreach (string scene in new[] { "Gallery", "Achievements" }) { Application.LoadLevel(scene); EngineHost.Advance(1); }
+		Assert.Equal("Light bearer", GameObject.Find("AchievementButton1Label").GetComponent<UILabel>().text);
 
 		// Kept in the data folder: a restarted game still has them.
 		gc.autoSave();

@@ -113,6 +113,11 @@ public class JobTests2
 	[Fact]
 	public void Job19_BookmarkSaveAndRestart()
 	{
+		// The two bookmarks of section 1 are there before any save, and each is spent once.
+		Boot();
+		Run("tap NewGameButton");
+		foreach (string note in new[] { "Bookmark placed.", "Bookmark placed.", "You have no bookmarks left." })
+			Assert.Contains("popup: " + note, Run("tap BookmarkButton", "show", "popup 1"));
 		Hall();
 		Assert.Contains("popup: Bookmark placed.", Run("tap BookmarkButton", "show"));
 		Assert.True(File.Exists(Path.Combine(data, "savegames_Act 1 Scene 2")));
@@ -240,6 +245,8 @@ public class JobTests2
 		Assert.DoesNotContain("Act1_1", Run("tap PauseVoiceButton", "show"));
 		Assert.Contains("sounds heard: Act1_1", Run("tap PauseVoiceButton", "show"));
 		Assert.Contains("sounds heard: Act1_2", Run("popup 1", "swipe left", "swipe left", "swipe left", "link 1", "show"));
+		// A reflow of the same section goes on with its narration.
+		Assert.DoesNotContain("sounds heard", Run("tap SettingsButton", "tap FontBiggerButton", "show"));
 	}
 
 	[Fact]

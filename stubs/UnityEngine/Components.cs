@@ -102,7 +102,7 @@ namespace UnityEngine
 	/// A placeholder clip: silent, of a fixed length, ready at once.
 	public class AudioClip : Object
 	{
-		public float length => 1f;
+		public float length => 2f;
 		public bool isReadyToPlay => true;
 	}
 
@@ -134,6 +134,9 @@ namespace UnityEngine
 			this.url = url;
 			found = File.Exists(Path.Combine(AppContext.BaseDirectory, url));
 		}
+
+		/// Why the request failed (no such file), or null.
+		public string error => found ? null : "not found: " + url;
 
 		/// A placeholder clip named after the file, or null when there is no such file.
 		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) =>

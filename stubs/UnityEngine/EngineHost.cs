@@ -140,7 +140,7 @@ namespace UnityEngine
 			if (c is MonoBehaviour mb)
 			{
 				mb.live = false;
-				mb.StopCoroutines();
+				mb.StopAllCoroutines();
 				invokes.RemoveAll(p => p.owner == mb);
 			}
 			c.destroyed = true;

@@ -19,7 +19,7 @@ namespace UnityEngine
 			EngineHost.coroutines.Add(c);
 			c.Run();
 		}
-		internal void StopCoroutines()
+		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in EngineHost.coroutines.Where(c => c.owner == this)) c.done = true;
 			EngineHost.coroutines.RemoveAll(c => c.done);
@@ -119,7 +119,7 @@ namespace UnityEngine
 				bool wasLive = b.live;
 				b.live = active && b.enabledFlag;
 				if (b.live && !wasLive && mb != null) Messages.Call(mb, "OnEnable", null);
-				if (!active && mb != null) mb.StopCoroutines();
+				if (!active && mb != null) mb.StopAllCoroutines();
 			}
 			if (only == null)
 				foreach (Transform child in g.transform.children.ToList()) Refresh(child.gameObject);
