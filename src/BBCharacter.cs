@@ -609,6 +609,9 @@ public class BBCharacter {
         //apply bonus because it might effect stats.
         if (item.bonusID != null && item.quantity > 0) {
             BBInventoryItem invItem = inventoryItem(item.bonusID);
+            if (invItem == null) {
+                return;
+            }
             // The bonus scales with the bonus item's quantity. Example: bonusValue -2 with
             // quantity 3 takes 6 away, and the result never goes below 0.
             invItem.quantity += item.bonusValue * item.quantity;
@@ -646,6 +649,9 @@ public class BBCharacter {
 
         string toChange = golen.Substring(4, golen.Length - 4);
         BBInventoryItem changeItem = inventoryItem(toChange);
+        if (changeItem == null) {
+            return;
+        }
         changeItem.setNoBonus();
         if (changeItem.quantity > item.quantity) {
             changeItem.resetQuantity(item.quantity);

@@ -245,6 +245,7 @@ public class BBCloneBattle : MonoBehaviour
 		
 		grenadeButton.SetActive(false);
 		changeWeaponButton.SetActive(false);
+		caterpillerJesusButton.SetActive(false);
 		
 		winLoseButton.SetActive(true);
 		winLoseLabel.text = BBConfigManager.instance.stringForKey("battle of wits win");

@@ -66,11 +66,11 @@ public class BBCloneBattleOfWits : MonoBehaviour
 		if(playerSkillItem == null) {
 			Debug.Log("CANNOT FIND GAMEID: " + playerGameID);
 		}
-		playerSkill = playerSkillItem.quantity;
+		playerSkill = playerSkillItem == null ? 0 : playerSkillItem.quantity;
 		int tempWits = BBConfigManager.instance.intForKey("temporary_Wits");
 		// Config temporary_Wits is added before the optional halving; 7 plus 2 is 9, halved by
 		// integer division to 4.
-		playerSkill = playerSkillItem.quantity + tempWits;
+		playerSkill = playerSkill + tempWits;
 		if(BBConfigManager.instance.boolForKey("clone combat half wits") == true){
 			playerSkill = playerSkill/2;
 		}

@@ -70,7 +70,7 @@ public class BBCloneBattleOfWitsAndCharisma : MonoBehaviour
 		int tempWits = BBConfigManager.instance.intForKey("temporary_Wits");
 		// As in the Wits-only battle, temporary Wits is added before halving, with integer
 		// division.
-		playerSkill = playerSkillItem.quantity + tempWits;
+		playerSkill = (playerSkillItem == null ? 0 : playerSkillItem.quantity) + tempWits;
 		if(BBConfigManager.instance.boolForKey("clone combat half wits") == true){
 			playerSkill = playerSkill/2;
 		}
@@ -81,7 +81,7 @@ public class BBCloneBattleOfWitsAndCharisma : MonoBehaviour
 		
 		
 		// Charisma gets neither a temporary modifier nor halving, unlike Wits.
-		playerCharisma = playerCharismaItem.quantity;
+		playerCharisma = playerCharismaItem == null ? 0 : playerCharismaItem.quantity;
 		
 		enemyID = storyLink.enemies[0] as string;
 		enemyRecord = BBGameController.instance.book.gameObjectWithID(enemyID);

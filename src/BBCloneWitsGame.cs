@@ -16,7 +16,7 @@ public class BBCloneWitsGame : MonoBehaviour
     BBCombatLink storyLink;
     public int playerWits;
     /// <summary>
-    /// Never reset in startCombat, so a second play on the same object adds to the previous total.
+    /// The sum of this play's adjustments; startCombat sets it back to 0.
     /// </summary>
     int totalAdjustment;
 
@@ -25,6 +25,7 @@ public class BBCloneWitsGame : MonoBehaviour
     {
         playAgainLabel.text = BBConfigManager.instance.stringForKey("wits game note");
         storyLink = theLink;
+        totalAdjustment = 0;
         BBInventoryItem witsItem = BBGameController.instance.character.inventoryItem("Wits");
         playerWits = witsItem.quantity;
         updateWits();

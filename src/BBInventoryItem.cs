@@ -136,10 +136,9 @@ public class BBInventoryItem
 	public string damageDescription()
 	{
 		if(statValue == 0) return inventoryDescription();
-		// Example: statValue 2 and damageModifier -1 give "name 2d6-1"; a positive modifier is
-		// added with no "+" sign.
+		// Example: statValue 2 and damageModifier -1 give "name 2d6-1"; a modifier of 1 gives "name 2d6+1".
 		string desc = name + " " + statValue + "d6";
-		if(damageModifier != 0) desc += damageModifier;
+		if(damageModifier != 0) desc += (damageModifier > 0 ? "+" : "") + damageModifier;
 		return desc;
 	}
 

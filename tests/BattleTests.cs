@@ -85,6 +85,10 @@ public class BattleTests
 		wits = Start<BBCloneBattleOfWits>("battleOfWits", "w2");
 		Pick(wits.random1, 2);
 		Assert.Equal("WIN", Outcome("w2"));
+
+		// Without a Wits item the player's skill is 0.
+		Hero();
+		Assert.Equal("0", Start<BBCloneBattleOfWits>("battleOfWits", "w3").playerSkillLabel.text);
 	}
 
 	[Fact]
@@ -118,6 +122,11 @@ public class BattleTests
 		Assert.Equal("", Outcome("b3"));
 		Pick(s[2], 1);
 		Assert.Equal("LOSE", Outcome("b3"));
+
+		// Without Wits and Charisma items both skills are 0.
+		Hero();
+		both = Start<BBCloneBattleOfWitsAndCharisma>("battleOfWitsAndCharisma", "b4");
+		Assert.Equal("0 0", both.playerSkillLabel.text + " " + both.charismaPlayerSkillLabel.text);
 	}
 
 	[Fact]

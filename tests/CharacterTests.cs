@@ -76,7 +76,9 @@ public class CharacterTests
 	public void StatsFollowTheBestEquippedItemsAndBonuses()
 	{
 		BBCharacter c = Game().character;
-		foreach (string id in new[] { "Sword", "Axe", "Mail", "Curse", "Potion", "Fury" }) c.pickupItemWithID(id, 1);
+		foreach (string id in new[] { "Sword", "Axe", "Mail", "Curse", "Potion", "Fury", "max_Luck" }) c.pickupItemWithID(id, 1);
+		// Fury's Attack and max_Luck's Luck are not carried yet: the refresh passes them by.
+		c.refreshStats();
 		c.pickupItemWithID("fighting", 3);
 		c.pickupItemWithID("defence", 2);
 		c.pickupItemWithID("Ring", 2);

@@ -18,6 +18,7 @@ public class DataTests
 		Assert.Equal("Axe 2D6+3 (charges: 5)", new BBInventoryItem("x", "damage", "Axe") { diceValue = 2, baseValue = 3, charges = 5 }.inventoryDescription());
 		Assert.Equal("Club <dice>-1", new BBInventoryItem("c", "damage", "Club") { baseValue = -1 }.inventoryDescription());
 		Assert.Equal("Axe 2d6-1", new BBInventoryItem("x", "damage", "Axe") { statValue = 2, damageModifier = -1 }.damageDescription());
+		Assert.Equal("Axe 2d6+1", new BBInventoryItem("x", "damage", "Axe") { statValue = 2, damageModifier = 1 }.damageDescription());
 		BBInventoryItem proxy = new BBInventoryItem("p", "proxy", "Rex", 4, 0);
 		Assert.Equal("Rex VIT:4", proxy.inventoryDescription());
 		BBConfigManager.instance.addTempConfigEntries(Hash("inventoryDisplay_proxy", "<name> (<quantity>)"));
