@@ -11,11 +11,12 @@ public class BBConfigTextMesh : MonoBehaviour
 	{
 		theMesh = (TextMesh)GetComponent(typeof(TextMesh));
 		theMesh.text = BBConfigManager.instance.stringForKey(configKey);
-		theMesh.font.material.color = textColor;
+		renderer.material.color = textColor;
 		
 		Vector3 transScale = transform.localScale;
-		// Shrinks all three scale axes by 0.5 at a time until the rendered width fits maxWidth.
-		while(renderer.bounds.size.x > maxWidth)
+		// Shrinks all three scale axes by 0.5 at a time until the rendered width fits maxWidth, or
+		// until one more step would leave no size.
+		while(renderer.bounds.size.x > maxWidth && transScale.x > 0.5f)
 		{
 			transScale.x -= 0.5f;
 			transScale.y -= 0.5f;

@@ -124,11 +124,11 @@ public class BBInlineImage : MonoBehaviour
 		
 		
 		
-		// The longer side sets the scale, e.g. 1000x500 with max 300 wide gives factor 0.3, so
-		// 300x150.
+		// The side furthest over its limit sets the scale, e.g. 1000x500 with max 300 wide gives
+		// factor 0.3, so 300x150.
 		float scaleFactor = maxHeight / finalHeight;
 		
-		if(finalWidth > finalHeight)
+		if(maxWidth / finalWidth < scaleFactor)
 		{
 			scaleFactor = maxWidth / finalWidth;
 		}

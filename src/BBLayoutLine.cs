@@ -192,8 +192,9 @@ public class BBLayoutLine
 		spaceLeft /= words.Count - 1;
 		
 		
-		// Gaps this wide look bad, so words are scaled up by 10% to shrink them.
-		if(spaceLeft >= uglySpaceThreshold)
+		// Gaps this wide look bad, so words are scaled up by 10% to shrink them; a single word has
+		// no gap to shrink.
+		if(spaceLeft >= uglySpaceThreshold && words.Count > 1)
 		{
 			wordCompressFactor = 1.1f;
 			
@@ -212,7 +213,7 @@ public class BBLayoutLine
 		
 		// Snaps y to the device pixel grid on a 768-unit-high layout, e.g. screen 1536 gives steps
 		// of 0.5 units.
-		float pixelScaler = BBOrientationController.screenHeight / 768f;
+		float pixelScaler = 768f / BBOrientationController.screenHeight;
 		float yMod = (startPoint.y + (768 / 2))  / pixelScaler;
 		
 		yMod = Mathf.RoundToInt(yMod) * pixelScaler;
@@ -305,7 +306,11 @@ public class BBLayoutLine
 		
 		
 		
-		addWord(word);
+		// The word may still not fit on its own; then neither goes on this line.
+		if(addWord(word) == false)
+		{
+			return false;
+		}
 		// Takes back the space addWord added, so the image sits directly after the word.
 		insertionPoint.x -= spaceWidth;
 			

@@ -227,8 +227,8 @@ public class BBSection {
 				handleText("rez: " + Screen.width + "," + Screen.height + " set: " + BBOrientationController.instance.currentRezSet["x"]+ "," + BBOrientationController.instance.currentRezSet["y"]);
 				
 		     } else {
-		       // With reporting on, known layout tags are added twice (here and below); unknown
-		       // ones are logged and still added.
+		       // With reporting on, known layout tags are added here, once; unknown ones are logged
+		       // and still added below.
 		       if (reportUnknownTags){
 			     string tagKey = record["type"] as string;
 			     if ((tagKey == "parabreak") 	|| (tagKey == "pagebreak") ||
@@ -236,6 +236,7 @@ public class BBSection {
 					  || (tagKey == "align") 	|| (tagKey == "section")
 					  || (tagKey == "clearline")){
 				   tokenList.Add(record); 
+				   continue;
 			     } else {
 				   Debug.Log("unknown tag: " + tagKey + " section:" + sectionID);
 				 }

@@ -2,6 +2,7 @@
 // alignment, page breaks and page counts in portrait and landscape. Words are 12 units a letter.
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static World;
@@ -57,6 +58,25 @@ public class LayoutTests
 		EngineHost.Advance(1);
 		Assert.Equal("2", Pages());
 		Assert.Equal(1, master.pageCount);
+	}
+
+	[Fact]
+	public void ImagesAndConfigTextsFitTheirLimits()
+	{
+		// 560x450 against the portrait limits 600x400: the height sets the scale.
+		Page(10);
+		BBInlineImage map = Object.FindObjectsOfType<BBInlineImage>().Single(i => i.imageName == "map");
+		Assert.Equal("498 400", Mathf.Round(map.finalWidth) + " " + Mathf.Round(map.finalHeight));
+
+		// A text too wide at any size shrinks by halves from 1.2 and stops short of nothing.
+		GameObject caption = new GameObject("Caption");
+		caption.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
+		caption.AddComponent<TextMesh>().font = new Font("Serif");
+		BBConfigTextMesh text = caption.AddComponent<BBConfigTextMesh>();
+		text.configKey = "main menu new game";
+		text.maxWidth = 1;
+		Assert.True(Task.Run(() => EngineHost.Advance(0.1f)).Wait(10000));
+		Assert.Equal(0.2f, caption.transform.localScale.x, 3);
 	}
 
 	[Fact]

@@ -61,7 +61,7 @@ static class World
 	 "UnluckyRoller":{"type":"achievement","name":"Unlucky","gameCenterID":6},
 	 "ClassicWin":{"type":"achievement","name":"Classic","gameCenterID":9,"required":["WinToken"]},
 	 "SeenMap":{"type":"imageAchievement","name":"Map","gameCenterID":11,"file":"map"}},
-	"imageMeta": {}}
+	"imageMeta": {"map": {"width": 560, "height": 450}}}
 	""";
 
 	static readonly string dataRoot = Path.Combine(Path.GetTempPath(), "gamebook-tests-" + Environment.ProcessId);
