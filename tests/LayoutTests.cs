@@ -61,7 +61,7 @@ public class LayoutTests
 	}
 
 	[Fact]
-	public void ImagesAndConfigTextsFitTheirLimits()
+	public async Task ImagesAndConfigTextsFitTheirLimits()
 	{
 		// 560x450 against the portrait limits 600x400: the height sets the scale.
 		Page(10);
@@ -75,7 +75,7 @@ public class LayoutTests
 		BBConfigTextMesh text = caption.AddComponent<BBConfigTextMesh>();
 		text.configKey = "main menu new game";
 		text.maxWidth = 1;
-		Assert.True(Task.Run(() => EngineHost.Advance(0.1f)).Wait(10000));
+		await Task.Run(() => EngineHost.Advance(0.1f)).WaitAsync(System.TimeSpan.FromSeconds(10));
 		Assert.Equal(0.2f, caption.transform.localScale.x, 3);
 	}
 
