@@ -28,9 +28,9 @@ public class BBAchievementViewController : MonoBehaviour
 					
 		// Starts from every item achievement and removes those already bound to a button, leaving
 		// only unclaimed ones to hand out.
-		List<BBAchievement> badAchievements = new List<BBAchievement>();
+		List<BBAchievement> unclaimedAchievements = new List<BBAchievement>();
 		
-		badAchievements.AddRange(BBAchievementController.instance.itemAchievementList());
+		unclaimedAchievements.AddRange(BBAchievementController.instance.itemAchievementList());
 		
 		foreach(BBAchievementButton sprite in achievementSprites)
 		{
@@ -39,7 +39,7 @@ public class BBAchievementViewController : MonoBehaviour
 				continue;
 			}
 			BBAchievement ach = BBAchievementController.instance.achievementWithGameID(sprite.achievementID);
-			badAchievements.Remove(ach);
+			unclaimedAchievements.Remove(ach);
 		}
 		
 		// i indexes the leftover list and advances only when an empty button is filled, so each
@@ -52,9 +52,9 @@ public class BBAchievementViewController : MonoBehaviour
 				sprite.updateDisplay();
 				continue;
 			}
-			if(badAchievements.Count > i)
+			if(unclaimedAchievements.Count > i)
 			{
-				sprite.achievementID = badAchievements[i].gameID;
+				sprite.achievementID = unclaimedAchievements[i].gameID;
 				sprite.updateDisplay();
 				i++;
 			}else{

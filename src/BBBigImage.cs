@@ -29,21 +29,21 @@ public class BBBigImage : MonoBehaviour
 	// --------------------------------------------------------------------------------
 	public void formatPortrait(GameObject originalImage)
 	{
-		float longestIPhoneSideInPixels = Screen.width;
+		float desiredWidth = Screen.width;
 		// Scales so the width fills Screen.width, for example a 384-wide image on a 768-pixel
 		// screen is scaled by 2.
-		float scaleMultiplier = longestIPhoneSideInPixels / originalImage.transform.localScale.x;
+		float scaleMultiplier = desiredWidth / originalImage.transform.localScale.x;
 		
 		imageCanvas.transform.localScale = originalImage.transform.localScale * scaleMultiplier;
 	}
 
 	public void formatLandscape(GameObject originalImage)
 	{
-		float desiredWidth = Screen.height;
+		float desiredHeight = Screen.height;
 		// Landscape matches the scale's y value, the height, to Screen.height.
-		float originalWidth = originalImage.transform.localScale.y;
+		float originalHeight = originalImage.transform.localScale.y;
 		
-		float scaleMultiplier = desiredWidth / originalWidth;
+		float scaleMultiplier = desiredHeight / originalHeight;
 		imageCanvas.transform.localScale = originalImage.transform.localScale * scaleMultiplier;
 	}
     
@@ -132,11 +132,11 @@ public class BBBigImage : MonoBehaviour
 
 	public void formatLandscape()
 	{
-		float useWidth = Screen.height;
-		float useHeight = defaultImageHeight;	// the default height of the image
+		float screenHeight = Screen.height;
+		float imageHeight = defaultImageHeight;	// the default height of the image
 		
 		// For example, at 512 high divided by 1024 the scale is 0.5, giving a width of 384.
-		float fixedScale = useWidth / useHeight;
+		float fixedScale = screenHeight / imageHeight;
 		
 		float newWidth = defaultImageWidth * fixedScale;
 		

@@ -123,8 +123,8 @@ public class BBCharacter {
     }
 
     public void loadTypeArrays() {
-        string stringForKey = BBConfigManager.instance.stringForKey("equipTypes");
-        equipTypes.AddRange(stringForKey.Split(new char[] {','}));
+        string equipString = BBConfigManager.instance.stringForKey("equipTypes");
+        equipTypes.AddRange(equipString.Split(new char[] {','}));
 
         string stashString = BBConfigManager.instance.stringForKey("stashTypes");
         stashTypes.AddRange(stashString.Split(new char[] {','}));
@@ -638,16 +638,16 @@ public class BBCharacter {
     // Only do something to the item if it is a "max_" stat, in which case we'll 
     // update the matching stat
     public void checkMax(BBInventoryItem item) {
-        string golen = item.gameID;
-        if (golen.Length < 4) {
+        string gameID = item.gameID;
+        if (gameID.Length < 4) {
             return;
         }
-        string prefix = golen.Substring(0, 4);
+        string prefix = gameID.Substring(0, 4);
         if (prefix != "max_") {
             return;
         }
 
-        string toChange = golen.Substring(4, golen.Length - 4);
+        string toChange = gameID.Substring(4, gameID.Length - 4);
         BBInventoryItem changeItem = inventoryItem(toChange);
         if (changeItem == null) {
             return;
@@ -765,9 +765,9 @@ public class BBCharacter {
     public List<BBInventoryItem> allItemsWithTypes(List<string> types) {
         List<BBInventoryItem> items = new List<BBInventoryItem>();
         foreach (string type in types) {
-            List<BBInventoryItem> sectionItems = allItemsOfType(type);
-            if (sectionItems != null && sectionItems.Count > 0) {
-                items.AddRange(sectionItems);
+            List<BBInventoryItem> itemsOfType = allItemsOfType(type);
+            if (itemsOfType != null && itemsOfType.Count > 0) {
+                items.AddRange(itemsOfType);
             }
         }
         return items;

@@ -29,9 +29,9 @@ public class BBCloneFightingQuantity : MonoBehaviour
 	public virtual void updateDisplay()
 	{
 		int quantity = BBGameController.instance.character.inventoryItemQuantity (itemID);
-		BBInventoryItem equipCollision = BBEquipItemAction.equippedItem();
-		if(equipCollision != null) {
-			quantity += equipCollision.baseValue;
+		BBInventoryItem equippedItem = BBEquipItemAction.equippedItem();
+		if(equippedItem != null) {
+			quantity += equippedItem.baseValue;
 		}
 		int potionChange = BBConfigManager.instance.intForKey("temporary_fighting");
 		quantity += potionChange;

@@ -56,9 +56,9 @@ public class BBCloneInventoryCategory : MonoBehaviour
 		if(showInHand) {
 			// showInHand throws away the category list and keeps only the equipped item.
 			inventory.Clear();
-			BBInventoryItem equipCollision = BBEquipItemAction.equippedItem();
-			if(equipCollision != null) {
-				inventory.Add (equipCollision);
+			BBInventoryItem equippedItem = BBEquipItemAction.equippedItem();
+			if(equippedItem != null) {
+				inventory.Add (equippedItem);
 			}
 		}
 		

@@ -49,7 +49,7 @@ public class BBCloneInventoryWeapons : BBInventoryCategory
 		gameObject.SetActive(true);
 		listLabel.gameObject.SetActive(false);
 		
-		BBInventoryItem equipCollision = BBEquipItemAction.equippedItem();
+		BBInventoryItem equippedItem = BBEquipItemAction.equippedItem();
 		
 		int items = 0;
 		
@@ -66,7 +66,7 @@ public class BBCloneInventoryWeapons : BBInventoryCategory
 			weaponButton.SendMessage("setInventoryItem", inventoryItem, SendMessageOptions.DontRequireReceiver);
 			// Each button sits one height below the previous one.
 			startPosition.y += -height;
-			if(equipCollision != null && equipCollision == inventoryItem) {
+			if(equippedItem != null && equippedItem == inventoryItem) {
 				weaponButton.SendMessage("alreadyInHand", SendMessageOptions.DontRequireReceiver);
 			}
 		}

@@ -41,7 +41,7 @@ public class BBCloneSpinningWheel : MonoBehaviour
 	
 	public void pickANumber(Action completion)
 	{	
-		Vector3 oilers = this.transform.localEulerAngles;
+		Vector3 eulerAngles = this.transform.localEulerAngles;
 		
 		myValue = UnityEngine.Random.Range(0, 4);
 		// For example, a value angle of 90 gives an ending angle of 270.
@@ -60,10 +60,10 @@ public class BBCloneSpinningWheel : MonoBehaviour
         
         BBAnimationHelper.lerpMe(this, secondsForLoops, delegate(float lerpValue)
             {
-		        oilers.x = Mathf.Lerp(0.0f, finalAngleValue - overshootDegrees, lerpValue);
-                oilers.y = 0.0f;
-                oilers.z = 0.0f;
-                transform.localEulerAngles = oilers;
+		        eulerAngles.x = Mathf.Lerp(0.0f, finalAngleValue - overshootDegrees, lerpValue);
+                eulerAngles.y = 0.0f;
+                eulerAngles.z = 0.0f;
+                transform.localEulerAngles = eulerAngles;
             }, 
                 delegate
             {
@@ -72,10 +72,10 @@ public class BBCloneSpinningWheel : MonoBehaviour
 		        // A 0.1 second settle from the overshoot back to the final angle, then completion.
 		        BBAnimationHelper.lerpMe(this, 0.1f, delegate(float lerpValue)
                 {
-                    oilers.x = Mathf.Lerp(finalAngleValue-overshootDegrees, finalAngleValue, lerpValue);
-                    oilers.y = 0.0f;
-                    oilers.z = 0.0f;
-                    transform.localEulerAngles = oilers;
+                    eulerAngles.x = Mathf.Lerp(finalAngleValue-overshootDegrees, finalAngleValue, lerpValue);
+                    eulerAngles.y = 0.0f;
+                    eulerAngles.z = 0.0f;
+                    transform.localEulerAngles = eulerAngles;
                 }, delegate
                 {
                     completion();

@@ -105,12 +105,12 @@ public class BBLayoutImageManager : MonoBehaviour
 			allImages.Add(imageScript);
 		}
 		
-		BBInlineImage result2 = allImages[imageIndex];
-		result2.gameObject.SetActive(true);
+		BBInlineImage result = allImages[imageIndex];
+		result.gameObject.SetActive(true);
 			
 		imageIndex ++;
 			
-		return result2;
+		return result;
 		
 		
 

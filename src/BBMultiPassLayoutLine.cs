@@ -105,16 +105,16 @@ public class BBMultiPassLayoutLine : MonoBehaviour {
 		
 		BBLayoutWord newWord = BBWordPool.instance.nextAvailableWord(word);
 		newWord.gameObject.SetActive(true);
-		float wordWidth = linkImage.wordWidth();
+		float imageWidth = linkImage.wordWidth();
 		// The last word and its link button count as one unit with a minSpace between them, so
 		// they are never split across lines.
-		float sectionWidth = newWord.relativeWordWidth() + minSpace + wordWidth;
+		float unitWidth = newWord.relativeWordWidth() + minSpace + imageWidth;
 	
-		if (openSpace < sectionWidth)
+		if (openSpace < unitWidth)
 		{
 			// For example, with openSpace 10 and a unit width of 25, 10 + 21 < 25 fails, so the
 			// unit is still placed and allowed to overflow.
-			if (openSpace + imageOverflow < sectionWidth)
+			if (openSpace + imageOverflow < unitWidth)
 			{
 				BBWordPool.instance.returnWordToPool(newWord);
 				didOverflow = true;
@@ -137,8 +137,8 @@ public class BBMultiPassLayoutLine : MonoBehaviour {
 		}
 
 		hasAtLeastOneWord = true;
-		openSpace -= sectionWidth;
-		totalWordWidth += sectionWidth;
+		openSpace -= unitWidth;
+		totalWordWidth += unitWidth;
 		
 		return true;
 	}
@@ -231,10 +231,10 @@ public class BBMultiPassLayoutLine : MonoBehaviour {
 	{
 		// Normal spacing is used only if all gaps at normalSpace fit in the room left; otherwise
 		// words are packed at minSpace.
-		float helicopter = (words.Count - 1) * (float)normalSpace;
-		float regular = width - indent - totalWordWidth;
+		float normalGapsWidth = (words.Count - 1) * (float)normalSpace;
+		float roomLeft = width - indent - totalWordWidth;
 		
-		if (helicopter < regular)
+		if (normalGapsWidth < roomLeft)
 		{
 			placeWordsWithSpace(indent, (float)normalSpace);
 		}

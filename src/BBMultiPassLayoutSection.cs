@@ -684,13 +684,11 @@ public class BBMultiPassLayoutSection {
 		float screenWidth = BBOrientationController.screenWidth;
 		float screenHeight = BBOrientationController.screenHeight;
 		
-		// The config keys are crossed: the local leftRight reads the right margin and rightMargin
-		// reads the left. The sizes are computed to match that.
-		float leftRight = BBConfigManager.instance.floatForKey("page layout portrait right margin");
-		float rightMargin = BBConfigManager.instance.floatForKey("page layout portrait left margin");
+		float rightMargin = BBConfigManager.instance.floatForKey("page layout portrait right margin");
+		float leftMargin = BBConfigManager.instance.floatForKey("page layout portrait left margin");
 		
-		float rightMarginSize = screenWidth * leftRight;
-		float leftMarginSize = screenWidth * rightMargin;
+		float rightMarginSize = screenWidth * rightMargin;
+		float leftMarginSize = screenWidth * leftMargin;
 		
 		BBLinePool.instance.lineWidth = screenWidth - leftMarginSize - rightMarginSize;
 		

@@ -38,8 +38,8 @@ public class BBSaveGamesController {
 		}
 		
 		// The file holds a JSON array of save names; any other shape makes this cast throw.
-		ArrayList archievedSaveNames = (ArrayList) BBJSONParser.JsonDecode(dataStruct);
-		foreach (string gameName in archievedSaveNames){
+		ArrayList archivedSaveNames = (ArrayList) BBJSONParser.JsonDecode(dataStruct);
+		foreach (string gameName in archivedSaveNames){
 			saveGames.Add(gameName);
 		}
 	}
@@ -77,12 +77,12 @@ public class BBSaveGamesController {
 	}
 
 	public void saveBookmarks(BBCharacter theCharacter){
-		ArrayList temp = (ArrayList) theCharacter.bookmarks();
+		ArrayList heldBookmarks = theCharacter.bookmarks();
 		
 		// Adds the character's held bookmarks to the stored pool so they are not lost when cleared
 		// from the character next.
 		int avail = availableBookmarkCount();
-		foreach(BBInventoryItem item in temp){
+		foreach(BBInventoryItem item in heldBookmarks){
 		   avail += item.quantity;
 		}
 		
@@ -155,8 +155,7 @@ public class BBSaveGamesController {
 	}
 	
 	public int availableBookmarkCount(){
-		int b = PlayerPrefs.GetInt("BBUnusedBookmarkCount", 0);
-		return b;
+		return PlayerPrefs.GetInt("BBUnusedBookmarkCount", 0);
 	}
 	
 	
@@ -164,18 +163,18 @@ public class BBSaveGamesController {
 		// Bookmarks the character holds join the stored pool before one is spent from it.
 		saveBookmarks(theCharacter);
 		theCharacter.clearBookmarks();
-		int mAvailableBookmarks = availableBookmarkCount();
+		int availableBookmarks = availableBookmarkCount();
 		
 		if (!theCharacter.hasBookmarks()){
 			return;
 		}
 		// Stored count never drops below zero.
-		mAvailableBookmarks--;
-		if (mAvailableBookmarks < 0) {
-			mAvailableBookmarks = 0;
+		availableBookmarks--;
+		if (availableBookmarks < 0) {
+			availableBookmarks = 0;
 		}
 		
-		PlayerPrefs.SetInt("BBUnusedBookmarkCount", mAvailableBookmarks);
+		PlayerPrefs.SetInt("BBUnusedBookmarkCount", availableBookmarks);
 	
 		string bookmarkName = bookmarkNameForCharacter(theCharacter, displayID);
 		saveCharacterWithName(theCharacter, bookmarkName);

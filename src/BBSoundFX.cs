@@ -145,14 +145,14 @@ public class BBSoundFX : MonoBehaviour {
 			return;
 		}
 		
-		string qString = BBConfigManager.instance.stringForKey(soundKey);
-		if (qString == null || qString.Length < 1) {
+		string soundFileName = BBConfigManager.instance.stringForKey(soundKey);
+		if (soundFileName == null || soundFileName.Length < 1) {
 			return;
 		}
 		
-		qString = qString.Replace(".caf", string.Empty);
+		soundFileName = soundFileName.Replace(".caf", string.Empty);
 		
-		AudioClip clip = Resources.Load("Media/soundFX/" + qString) as AudioClip;
+		AudioClip clip = Resources.Load("Media/soundFX/" + soundFileName) as AudioClip;
 		playClip(clip);
 	}
 		
