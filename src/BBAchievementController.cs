@@ -81,9 +81,6 @@ public class BBAchievementController : MonoBehaviour {
 			theBook = BBGameController.bookWithName(prefix);
 		}
 		
-		string gameIDList = string.Empty;
-		
-		// gameIDList is built but not read after this loop.
 		ArrayList achievementHashes = theBook.gameObjectsOfType("achievement");
 		foreach (Hashtable record in achievementHashes) {
 			BBAchievement newAchievement = new BBAchievement(record);
@@ -103,7 +100,6 @@ public class BBAchievementController : MonoBehaviour {
 			if (hasGainedAchievement(newAchievement)) {
 				submitToGameCenter(newAchievement);
 			}
-			gameIDList = gameIDList + "," + newAchievement.gameID;
 		}
 	}
 	

@@ -35,7 +35,7 @@ public class BBCloneOneRandomNumber : MonoBehaviour {
 				BBGameController.instance.character.pickupItemWithID("randomNumber", pickObject.chosenValue);
 			}
 		}
-		((BBRollLink)storyLink).pickupLinkItem(1);
+		storyLink.pickupLinkItem(1);
 		
 		winloseButton.SetActive(true);
 	}

@@ -76,7 +76,7 @@ public class BBCloneShroomer : MonoBehaviour {
 		// The branch is taken on the second pick, so the third spinner is optional; a third tap
 		// still grants its item.
 		if(pickCount == 2){
-			((BBRollLink)storyLink).pickupLinkItem(1);
+			storyLink.pickupLinkItem(1);
 			winloseButton.SetActive(true);
 		}
 		

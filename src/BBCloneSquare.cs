@@ -17,7 +17,7 @@ public class BBCloneSquare : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        sprite = GetComponent<UISprite>() as UISprite;
+        sprite = GetComponent<UISprite>();
         // Off is fully transparent white and on is opaque white, so only alpha changes.
         offColor.a = 0;
         onColor.a = 1;

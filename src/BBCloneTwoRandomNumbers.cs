@@ -44,7 +44,7 @@ public class BBCloneTwoRandomNumbers : MonoBehaviour
     public void closeDown()
     {
         popupper.unpop();
-        BBMasterLayout masterLayout = GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>() as BBMasterLayout;
+        BBMasterLayout masterLayout = GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
         masterLayout.rollDidComplete();
         BBNotificationServer.instance.postNotification("BBCrossfadeToBackground");
         BBGameController.instance.character.refreshStats();

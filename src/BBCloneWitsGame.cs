@@ -110,7 +110,7 @@ public class BBCloneWitsGame : MonoBehaviour
     public void closeDown()
     {
         popupper.unpop();
-        BBMasterLayout masterLayout = GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>() as BBMasterLayout;
+        BBMasterLayout masterLayout = GameObject.FindGameObjectWithTag("masterLayout").GetComponent<BBMasterLayout>();
         masterLayout.rollDidComplete();
         BBNotificationServer.instance.postNotification("BBCrossfadeToBackground");
         BBGameController.instance.character.refreshStats();

@@ -9,7 +9,6 @@ public class BBHidePageButtonsAction : MonoBehaviour
 	private void doTouchUp()
 	{		
 		// all you have to do is send the notification
-		BBNotificationServer instance = BBNotificationServer.instance;
-		instance.postNotification("BBHidePageButtons");
+		BBNotificationServer.instance.postNotification("BBHidePageButtons");
 	}
 }

@@ -19,8 +19,7 @@ public class BBImageBigifier : MonoBehaviour
             return;
         }
         
-        BBNotificationServer instance = BBNotificationServer.instance;
-		instance.postNotification("BBHidePageButtons");
+        BBNotificationServer.instance.postNotification("BBHidePageButtons");
        
         // An inline image on this object is checked first. Otherwise a gallery item on the parent
         // is used, which needs a parent transform.

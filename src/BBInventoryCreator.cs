@@ -20,11 +20,11 @@ public class BBInventoryCreator : MonoBehaviour {
 	/// call replaces the previous screen with a fresh one showing the character's current values.
 	/// </summary>
 	void BBShowInventory(){
-		if (screen != null) UnityEngine.Object.Destroy(screen);
+		if (screen != null) Destroy(screen);
 		if (BBGameScreen.Height() < BBGameScreen.Width()){
-			screen = (GameObject)UnityEngine.Object.Instantiate(landscapePrefab);
+			screen = (GameObject)Instantiate(landscapePrefab);
 		} else {
-			screen = (GameObject)UnityEngine.Object.Instantiate(portraitPrefab);
+			screen = (GameObject)Instantiate(portraitPrefab);
 		}
 	}	
 }

@@ -343,7 +343,7 @@ public class BBLayoutLine
 		
 	
 		// Extra room from shrinking spaces, e.g. 10 words, space 2, max 0.6 gives 12 units.
-		float absoluteSpaceMax = ((float)words.Count + 0) * (float)spaceWidth * spaceWidthCompressionMax;
+		float absoluteSpaceMax = (float)words.Count * (float)spaceWidth * spaceWidthCompressionMax;
 		
 		
 		if((wordWidth + insertionPoint.x) <= maxX + absoluteSpaceMax)

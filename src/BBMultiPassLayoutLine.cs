@@ -231,16 +231,16 @@ public class BBMultiPassLayoutLine : MonoBehaviour {
 	{
 		// Normal spacing is used only if all gaps at normalSpace fit in the room left; otherwise
 		// words are packed at minSpace.
-		float normalGapsWidth = (words.Count - 1) * (float)normalSpace;
+		float normalGapsWidth = (words.Count - 1) * normalSpace;
 		float roomLeft = width - indent - totalWordWidth;
 		
 		if (normalGapsWidth < roomLeft)
 		{
-			placeWordsWithSpace(indent, (float)normalSpace);
+			placeWordsWithSpace(indent, normalSpace);
 		}
 		else
 		{
-			placeWordsWithSpace(indent, (float)minSpace);
+			placeWordsWithSpace(indent, minSpace);
 		}
 	}
 
@@ -249,7 +249,7 @@ public class BBMultiPassLayoutLine : MonoBehaviour {
 		float spacing = (words.Count - 1) * minSpace;
 		float offsetForCentering = width/2 - (totalWordWidth + spacing)/2;
 		
-		placeWordsWithSpace(offsetForCentering, (float)minSpace);
+		placeWordsWithSpace(offsetForCentering, minSpace);
 	}
 
 	public void alignWordsJustify()
@@ -279,7 +279,7 @@ public class BBMultiPassLayoutLine : MonoBehaviour {
 			word.transform.localScale = Vector3.one;
 			
 			word.roundToPosition(pos);
-			pos.x += (float)(word.relativeWordWidth() + spaceSize);
+			pos.x += word.relativeWordWidth() + spaceSize;
 		}
 	}
 }

@@ -667,7 +667,7 @@ public class BBMultiPassLayoutSection {
 
 		float topMargin = BBConfigManager.instance.floatForKey("page layout landscape top margin");
 		float bottomMargin = BBConfigManager.instance.floatForKey("page layout landscape bottom margin");
-		float marginsFilled = ((float)1) - topMargin - bottomMargin;
+		float marginsFilled = 1f - topMargin - bottomMargin;
 		
 		float bookHeight = screenHeight * marginsFilled;
 		
@@ -696,7 +696,7 @@ public class BBMultiPassLayoutSection {
 		
 		float topMargin = BBConfigManager.instance.floatForKey("page layout portrait top margin");
 		float bottomMargin = BBConfigManager.instance.floatForKey("page layout portrait bottom margin");
-		float marginsFilled = ((float)1) - topMargin - bottomMargin;
+		float marginsFilled = 1f - topMargin - bottomMargin;
 		
 		float bookHeight = screenHeight * marginsFilled;
 		

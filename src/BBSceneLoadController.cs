@@ -19,7 +19,7 @@ public class BBSceneLoadController : MonoBehaviour {
 		  }
 		}
 		
-	   loader.SendMessage("fadeAndloadScene", (object) sceneToLoad, SendMessageOptions.DontRequireReceiver);
+	   loader.SendMessage("fadeAndloadScene", sceneToLoad, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public virtual void loadLevelInBackground(int sceneToLoadNumber){

@@ -145,8 +145,7 @@ public class BBSpecialItemAction : MonoBehaviour {
 		// Drops up to 10 of the item used, which is meant to consume the whole stack.
 		BBGameController.instance.character.dropItemWithID(itemToUse.gameID,10);
 		
-		GameObject tmpObj = GameObject.Find("SimpleFader");
-		theFader = tmpObj.GetComponent<BBSimpleFader>();
+		theFader = GameObject.Find("SimpleFader").GetComponent<BBSimpleFader>();
 		// No message target; the fade is driven through the delegates below instead.
 		theFader.target = null;
 		
