@@ -55,9 +55,9 @@ public class BBPageFlipper : MonoBehaviour
 		float horizontalRatio = 1024 / fullPageWidth;
 
 		if (BBOrientationController.instance.isLandscape) {
-			overlayCamera.orthographicSize = 384 * horizontalRatio;
+			overlayCamera.orthographicSize = contentNominalHeight * horizontalRatio;
 		} else {
-			overlayCamera.orthographicSize = 384;
+			overlayCamera.orthographicSize = contentNominalHeight;
 		}
 
 		// Example: an overlay size of 384 gives a render size of 512/384, about 1.33.

@@ -43,10 +43,6 @@ public enum BBLinkType { LINK, ROLL, STAT, SKILL, COMBAT, TRADE }
 
 public class BBStoryLink {
 
-	public static class linkType {
-		public const BBLinkType link = BBLinkType.LINK;
-	}
-
 	public Hashtable record;
 	public ArrayList linkWords = new ArrayList();
 	public int sectionID;

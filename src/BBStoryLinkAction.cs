@@ -66,7 +66,7 @@ public class BBStoryLinkAction : MonoBehaviour {
 		else
 		{
 			// Only plain links navigate; other link types do nothing here.
-			if(storyLink.type == BBStoryLink.linkType.link)
+			if(storyLink.type == BBLinkType.LINK)
 			{
 				masterLayout.linkActionTo(storyLink.sectionID);
 			}
