@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The scenes the game loads, built from the first commit's components as an editor scene would
+/// The scenes the game loads, built from the game's components as an editor scene would
 /// hold them: named objects, colliders on buttons, public fields wired, tags set. No art.
 /// The interface lives on a plane at y = UIY seen by the kept "UICamera"; the pages live around
 /// the origin, seen by the game page's "PageCamera". Buttons take the cells of a grid in screen
@@ -185,13 +185,13 @@ public static partial class Scenes
 	{
 		GameObject root = Begin("MainMenu");
 
-		// 1. New game
+		// New game
 		BBLoadBookAction newGame = Add<BBLoadBookAction>(ConfigButton("NewGameButton", root, "main menu new game"));
 		newGame.sceneToLoad = "GamePage"; newGame.bookPrefixKey = "gamebookPrefix"; newGame.isGameBook = true; newGame.resetCharacter = true;
 		Add<BBMoveOnPress>(newGame.gameObject).movementVector = new Vector3(0, -4, 0);
-		// 2. Continue
+		// Continue
 		Add<BBCheckPlayerStateAction>(ConfigButton("ContinueButton", root, "main menu continue"));
-		// 3. Non-game books
+		// Non-game books
 		Add<BBLoadNonGameBookAction>(ConfigButton("RulesButton", root, "main menu rules")).bookKey = "rules";
 		GameObject credits = ConfigButton("CreditsButton", root, "main menu credits");
 		Add<BBShowCreditsAction>(credits);
@@ -199,18 +199,18 @@ public static partial class Scenes
 		GameObject extras = ConfigButton("ExtrasButton", root, "main menu extras");
 		Add<BBExtrasButtonAction>(extras);
 		Delegate(extras, extras, "didPressButton");
-		// 4. Language
+		// Language
 		Add<BBChangeLanguageAction>(Button("FrenchButton", root, "Français")).language = BBLanguage.FRENCH;
 		Add<BBChangeLanguageAction>(Button("EnglishButton", root, "English")).language = BBLanguage.ENGLISH;
-		// 5. Scene loads
+		// Scene loads
 		Add<BBSimpleSceneLoadAction>(ConfigButton("GalleryButton", root, "main menu gallery")).sceneToLoad = "Gallery";
 		Add<BBSceneLoadAction>(ConfigButton("AchievementsButton", root, "main menu achievements")).sceneToLoad = "Achievements";
 		Add<BBSimpleSceneLoadAction>(Button("CoverButton", root, "Book cover")).sceneToLoadNumber = 3;
 
-		// 6. Settings
+		// Settings
 		Settings(root);
 
-		// 6. Debug drawer, 7. dice test
+		// Debug drawer and dice test
 		GameObject debug = Obj("DebugPanel", root);
 		BBShowDebugAction showDebug = Add<BBShowDebugAction>(Button("DebugButton", root, "Debug"));
 		showDebug.clippingPanel = Add<UIPanel>(debug);
@@ -223,7 +223,7 @@ public static partial class Scenes
 		Add<BBStopDiceTestAction>(Button("StopDiceTestButton", holder, "Stop dice test")).parentHolder = holder;
 		showDebug.objectsToActivate = new[] { runTest, holder };
 
-		// 8. Outside links, 9. stored achievements
+		// Outside links and stored achievements
 		GameObject web = Button("WebsiteButton", root, "Website");
 		Add<BBLoadExternalURLAction>(web).url = "http://127.0.0.1/website";
 		BBLogEventAction log = Add<BBLogEventAction>(web);

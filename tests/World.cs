@@ -122,7 +122,7 @@ static class World
 	public static string Q(BBCharacter c, params string[] ids) => string.Join(" ", ids.Select(id => c.inventoryItemQuantity(id)));
 }
 
-/// The example started as a player starts it, for the job tests.
+/// The example started as a player starts it, for the tests that play it.
 static class Played
 {
 	public static string data;
@@ -133,7 +133,7 @@ static class Played
 	{
 		EngineHost.Reset();
 		EngineHost.throwExceptions = true;
-		data = folder ?? Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid().ToString("N"));
+		data = folder ?? Path.Combine(Path.GetTempPath(), "played-" + Guid.NewGuid().ToString("N"));
 		string[] options = { "--screen", width + "x" + height, "--data", data };
 		Assert.True(Program.Start(platform == null ? options : options.Concat(new[] { "--platform", platform }).ToArray()));
 	}

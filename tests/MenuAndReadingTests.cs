@@ -1,4 +1,5 @@
-// Jobs 1 to 14 of shared/JOBS.md, each played through the example as a player types it.
+// The main menu, then reading a section and following its links, each played through the example
+// as a player types it.
 using System;
 using System.Collections;
 using System.IO;
@@ -7,7 +8,7 @@ using UnityEngine;
 using Xunit;
 using static Played;
 
-public class JobTests1
+public class MenuAndReadingTests
 {
 	/// From the main menu through the first section to the hall (section 2).
 	static readonly string[] toHall = { "tap NewGameButton", "swipe left", "swipe left", "swipe left", "link 1" };
@@ -24,7 +25,7 @@ public class JobTests1
 	static string Lines(string shown) => string.Join("\n", shown.Split('\n').Where(line => line.StartsWith("  |")));
 
 	[Fact]
-	public void Job01_NewGameOpensTheBookAtSectionOne()
+	public void NewGameOpensTheBookAtSectionOne()
 	{
 		Boot();
 		string page = Run("tap NewGameButton", "show");
@@ -34,7 +35,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job02_ContinueGoesWhereThePlayerStands()
+	public void ContinueGoesWhereThePlayerStands()
 	{
 		Boot();
 		Assert.Contains("scene: BookCover", Run("tap ContinueButton", "show"));
@@ -59,7 +60,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job03_RulesCreditsAndExtrasOpenTheirBooksAndScenes()
+	public void RulesCreditsAndExtrasOpenTheirBooksAndScenes()
 	{
 		Boot();
 		Assert.Contains("  | How to play", Run("tap RulesButton", "show"));
@@ -74,7 +75,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job04_LanguageSwitchesMenuAndBook()
+	public void LanguageSwitchesMenuAndBook()
 	{
 		Boot();
 		string menu = Run("tap FrenchButton", "show");
@@ -85,7 +86,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job05_SceneLoadsByNameAndNumber()
+	public void SceneLoadsByNameAndNumber()
 	{
 		Boot();
 		Assert.Contains("scene: Gallery", Run("tap GalleryButton", "show"));
@@ -96,7 +97,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job06_SettingsAdjustTheReadingAndClose()
+	public void SettingsAdjustTheReadingAndClose()
 	{
 		Boot();
 		Assert.Contains("RunDiceTestButton", Run("tap DebugButton", "show"));
@@ -122,7 +123,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job07_DiceTestRollsUntilStopped()
+	public void DiceTestRollsUntilStopped()
 	{
 		Boot();
 		Assert.Contains("dice: ", Run("tap DebugButton", "tap RunDiceTestButton", "wait 3", "show"));
@@ -132,7 +133,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job08_WebsiteOpensItsUrlAndLogsAnEvent()
+	public void WebsiteOpensItsUrlAndLogsAnEvent()
 	{
 		Boot();
 		string output = Run("tap WebsiteButton");
@@ -141,7 +142,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job09_StoredAchievementsAreRestored()
+	public void StoredAchievementsAreRestored()
 	{
 		Boot();
 		string wall = Run("pref BBGameCenterAchievementsGained HOH_3,HOH_8", "tap RestoreAchievementsButton", "tap AchievementsButton", "show");
@@ -151,7 +152,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job10_SectionIsLaidOutInPages()
+	public void SectionIsLaidOutInPages()
 	{
 		Boot();
 		string first = Run("tap NewGameButton", "show");
@@ -172,7 +173,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job11_SwipesTurnPages()
+	public void SwipesTurnPages()
 	{
 		Boot();
 		Run("tap NewGameButton");
@@ -184,7 +185,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job12_LinksChangeTheSectionAndTheCharacter()
+	public void LinksChangeTheSectionAndTheCharacter()
 	{
 		Boot();
 		Assert.Contains("SectionNumber: 2\n", Run(toHall) + Run("show"));
@@ -204,7 +205,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job13_SpecialLinksStoreDifficultyAndOpenLinks()
+	public void SpecialLinksStoreDifficultyAndOpenLinks()
 	{
 		Boot();
 		Run(toHall);
@@ -218,7 +219,7 @@ public class JobTests1
 	}
 
 	[Fact]
-	public void Job14_TheEndGoesToTheMenuOrTheActPopup()
+	public void TheEndGoesToTheMenuOrTheActPopup()
 	{
 		Boot();
 		Run("pref BBSoundEffectsOn 1");

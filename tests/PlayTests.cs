@@ -1,4 +1,5 @@
-// Jobs 15 to 30 of shared/JOBS.md, each played through the example as a player types it.
+// Rolls, battles, saves, the inventory, items, achievements, the gallery, sound and the small
+// parts, each played through the example as a player types it.
 using System;
 using System.IO;
 using System.Linq;
@@ -7,7 +8,7 @@ using UnityEngine;
 using Xunit;
 using static Played;
 
-public class JobTests2
+public class PlayTests
 {
 	/// A new game, through the first section to the hall (section 2).
 	void Hall(int width = 768, int height = 1024, string platform = null)
@@ -33,7 +34,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job15_DiceRollShowsItsTotalAndBranch()
+	public void DiceRollShowsItsTotalAndBranch()
 	{
 		Hall();
 		string page = Run("link 3", "link 1", "show");
@@ -45,7 +46,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job16_AFightAndAMiniGameOfTheArena()
+	public void AFightAndAMiniGameOfTheArena()
 	{
 		Hall();
 		// The armory gives a second weapon (a popup tells of the weapon change), charges and a grenade.
@@ -64,7 +65,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job17a_LuckStatModSkillAndDifficultyRolls()
+	public void LuckStatModSkillAndDifficultyRolls()
 	{
 		Hall();
 		Run("pref BBQuickdiceOn 1", "link 4");
@@ -85,7 +86,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job17b_TradeItemRiddleAndInputLinks()
+	public void TradeItemRiddleAndInputLinks()
 	{
 		Hall();
 		// Three gold from the storeroom pay for the trade.
@@ -101,7 +102,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job18_GoBackReturnsToThePreviousStep()
+	public void GoBackReturnsToThePreviousStep()
 	{
 		Hall();
 		Assert.Contains("popup: Go back one step?", Run("link 1", "tap GoBackButton", "show"));
@@ -111,7 +112,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job19_BookmarkSaveAndRestart()
+	public void BookmarkSaveAndRestart()
 	{
 		// The two bookmarks of section 1 are there before any save, and each is spent once.
 		Boot();
@@ -135,7 +136,7 @@ public class JobTests2
 		"\"currentlyequippeditem\":\\{[^}]*\"name\":(\"\\w+\")").Groups[1].Value;
 
 	[Fact]
-	public void Job20_InventoryListsAndEquipsWeapons()
+	public void InventoryListsAndEquipsWeapons()
 	{
 		Hall();
 		Assert.Contains("ItemList: No items", Run("tap InventoryButton", "show"));
@@ -155,7 +156,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job21_ItemsHealAndTakeAStepBack()
+	public void ItemsHealAndTakeAStepBack()
 	{
 		Hall();
 		Assert.Contains("HealthOfMax: 7/12", Run("link 7", "link 1", "tap InventoryButton", "show"));
@@ -169,7 +170,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job22_PsychicVisionForeseesAndReturns()
+	public void PsychicVisionForeseesAndReturns()
 	{
 		Hall();
 		Assert.Contains("popup: Use your psychic power?", Run("link 8", "tap InventoryButton", "tap SpecialItemButton", "show"));
@@ -185,7 +186,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job23_DeathAfterActTwoOffersTheBeginningOfTheAct()
+	public void DeathAfterActTwoOffersTheBeginningOfTheAct()
 	{
 		Hall();
 		string page = Run("swipe left", "link 2", "link 1", "link 2", "link 1", "show");
@@ -199,7 +200,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job24_AchievementsAreGainedAndListed()
+	public void AchievementsAreGainedAndListed()
 	{
 		Hall();
 		Assert.Contains("AchievementText: Achievement: Light Bringer: found the lantern", Run("link 1", "show"));
@@ -210,7 +211,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job25_GalleryAndBigImages()
+	public void GalleryAndBigImages()
 	{
 		Hall();
 		Assert.Contains("big image: mural_col", Run("link 11", "tap InlineImage0", "show"));
@@ -224,7 +225,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job26_SoundsFollowTheSettings()
+	public void SoundsFollowTheSettings()
 	{
 		Boot();
 		Assert.DoesNotContain("sounds playing", Run("tap SoundSettingsButton", "show"));
@@ -238,7 +239,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job27_NarrationPlaysPausesAndResumes()
+	public void NarrationPlaysPausesAndResumes()
 	{
 		Boot();
 		Assert.Contains("narration playing: Act1_1", Run("pref BBVoiceOverEnabled 1", "tap NewGameButton", "show"));
@@ -250,7 +251,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job28_TweetAndItsButton()
+	public void TweetAndItsButton()
 	{
 		Hall(platform: "iphone");
 		Assert.DoesNotContain("popup:", Run("tap TweetButton", "show"));
@@ -263,7 +264,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job29_SaveOnPauseAndQuit()
+	public void SaveOnPauseAndQuit()
 	{
 		// A weapon change is saved by nothing else.
 		Hall();
@@ -277,7 +278,7 @@ public class JobTests2
 	}
 
 	[Fact]
-	public void Job30_SmallParts()
+	public void SmallParts()
 	{
 		Boot();
 		// BBMoveOnPress: the new game button sinks while the mouse is held on it.
